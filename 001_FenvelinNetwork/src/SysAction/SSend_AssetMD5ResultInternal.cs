@@ -1,0 +1,26 @@
+namespace Fenvelin.Network.SysAction
+{
+	public class SSend_AssetMD5ResultInternal : TSActionBase
+	{
+		public SSend_AssetMD5ResultInternal()
+		{
+		}
+
+		public SSend_AssetMD5ResultInternal(string packageName, string assetName, string md5)
+		{
+			base.AddString(packageName);
+			base.AddString(assetName);
+			base.AddString(md5);
+		}
+
+		/// <summary>
+		/// String 2 is the checksum. An empty string means the server could not read it.
+		/// </summary>
+		public override void run(TSClient session)
+		{
+			string @string = base.GetString(2);
+			TSPortal.AssetContent = @string;
+			TSPortal.AssetMd5Received.Set();
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using Aperture.PushNotification.API;
+using UnityEngine;
+
+public class MAPNSManage : MonoBehaviour
+{
+	public	MAPNSManage()
+	{
+	}
+}
