@@ -59,10 +59,11 @@ namespace Fenvelin.Network
         public static int PORTAL_PORT = 16801;
 
 
-        internal static byte[] KeyBytes = Encoding.Default.GetBytes(
-            "<?xml version=\"1.0\" encoding=\"utf-8\" ?><MESSAGEDEFINE>CONFIRMDIALOGRESULT</MESSAGEDEFINE><RESULT>TRUE</RESULT></xml>");
-        internal static byte[] SaltBytes = Encoding.Default.GetBytes(
-            "<?xml version=\"1.0\" encoding=\"utf-8\" ?><MESSAGEDEFINE>CONFIRMDIALOGRESULT</MESSAGEDEFINE><RESULT>FALSE</RESULT></xml>");
+        // AES takes a 32-byte key and a 16-byte IV, so the two texts are hashed to those sizes.
+        internal static byte[] KeyBytes = System.Security.Cryptography.SHA256.Create().ComputeHash(Encoding.Default.GetBytes(
+            "<?xml version=\"1.0\" encoding=\"utf-8\" ?><MESSAGEDEFINE>CONFIRMDIALOGRESULT</MESSAGEDEFINE><RESULT>TRUE</RESULT></xml>"));
+        internal static byte[] SaltBytes = System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.Default.GetBytes(
+            "<?xml version=\"1.0\" encoding=\"utf-8\" ?><MESSAGEDEFINE>CONFIRMDIALOGRESULT</MESSAGEDEFINE><RESULT>FALSE</RESULT></xml>"));
         internal static string EncryptionKeyName = "GAMESERVER";
         internal static string EncryptionSaltName = "Version.china.xml";
 
@@ -333,7 +334,7 @@ namespace Fenvelin.Network
             }
             TSTools.ForEach<DispatchServer>(dispatchServerList, (d) =>
             {
-                if (d.GameName == gameName && d.Core == coreName)
+                if (d.GameName == gameName && d.CoreName == coreName)
                 {
                     dServer = d;
                 }

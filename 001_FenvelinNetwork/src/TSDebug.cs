@@ -213,4 +213,13 @@ namespace Fenvelin.Network
         }
     }
 
+    /// <summary>
+    /// Debug levels compared with TSConfig.DEBUGLEVEL.
+    /// </summary>
+    public enum DEBUGLV
+    {
+        DEBUGLV1 = 1,
+        DEBUGLV2 = 2,
+        DEBUGLV3 = 3
+    }
 }

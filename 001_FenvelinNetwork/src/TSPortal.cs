@@ -36,7 +36,7 @@ public class TSPortal
 	/// </summary>
 	public static TSPortalInfo Retrive (string gameName, string coreName)
 	{
-		return Retrive (gameName, coreName, TSConfig.IP_INFO_MAN, 16801);
+		return Retrive (gameName, coreName, TSConfig.PORTAL_DOMAIN, 16801);
 	}
 
 	public static TSPortalInfo Retrive (string gameName, string coreName, string ip, int port)
