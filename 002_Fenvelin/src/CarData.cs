@@ -62,7 +62,7 @@ public class CarData
         {
             aItemID = BodyGroundID;
         }
-        else if (iType == eAvatarType.Ground)
+        else if (iType == eAvatarType.BodyGround)
         {
             aItemID = BodyGroundID;
 
@@ -103,7 +103,7 @@ public class CarData
         {
             BodyStickerID = iItemID;
         }
-        else if (iType == eAvatarType.Ground)
+        else if (iType == eAvatarType.BodyGround)
         {
             BodyGroundID = iItemID;
 

@@ -226,7 +226,7 @@ public class MCarInfo : MonoBehaviour {
     {
         var aItem = TItemData.Self.SearchItemByIndex(iItemIndex);
         var aData = TCarAssembler.Self.mCarCenter.GetNowCarData();
-        if (TSuggestionWindow.Self.mUI.mClickType == eBtnClickType.BuyItem)
+        if (TSuggestionWindow.Self.mUI.mClickType == eBtnClickType.Equip)
         {
             aData.ShowPower += aItem.Power;
             aData.ShowSpeed += aItem.Speed;

@@ -343,7 +343,7 @@ public class MCarManage : MonoBehaviour
                     mErrorObj.SetActive(true);
                     switch (TMapManage.Self.mUI.mMapMission.mMissionMode)
                     {
-                        case eMissionMode.NONE:
+                        case eMissionMode.NORMAL:
                             break;
                         case eMissionMode.MISS:
                             // Only MISS mode costs a life here, gated by bReducee.
@@ -380,7 +380,7 @@ public class MCarManage : MonoBehaviour
             // This end-condition check runs every unpaused step, whether or not a hit happened.
             switch (TMapManage.Self.mUI.mMapMission.mMissionMode)
             {
-                case eMissionMode.NONE:
+                case eMissionMode.NORMAL:
 
                     break;
                 case eMissionMode.MISS:
@@ -537,7 +537,7 @@ public class MCarManage : MonoBehaviour
 
         Single aDeviation = TShelter.Self.mShelterUI.mDeviation;
 
-        if (MGameSystem.Self.mUIMode == eUIMode.UIMode_Full)
+        if (MGameSystem.Self.mUIMode == eUIMode.UIMode_Width)
         {
             mTop = -25;                             // 上方
             mBottom = -aHeight / 2 + aDeviation + 25;                          // 下方

@@ -62,7 +62,7 @@ public class MGameMessage : MonoBehaviour {
     }
     void OnPortalBtnClick(GameObject iObj)
     {
-        MGameSystem.Self.mPortalState = PortalConnnect.Connenct;
+        MGameSystem.Self.mPortalState = MGameSystem.PortalConnnect.Connenct;
         gameObject.SetActive(false);
 
         MGameSystem.Self.StartCoroutine(TGameMessage.Free());

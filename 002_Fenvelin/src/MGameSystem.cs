@@ -516,15 +516,15 @@ public class MGameSystem : MonoBehaviour
             TSDebug.info(" Social Type = " + TPlayerData.Self.mPlayerAccountData.mSocialType);
             switch (TPlayerData.Self.mPlayerAccountData.mSocialType)
             {
-                case (byte)eSocialType.XPTY:
+                case (byte)eSocialType.Null:
                     TClientSendCommand.Self.Send_Login();
                     break;
 
-                case (byte)eSocialType.FB:
+                case (byte)eSocialType.FaceBook:
                     TFBLogin.Self.FBAuth();
                     break;
 
-                case (byte)eSocialType.Wechat:
+                case (byte)eSocialType.Kakao:
                     break;
             }
         }

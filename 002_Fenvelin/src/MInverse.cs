@@ -95,7 +95,7 @@ public class MInverse : MonoBehaviour {
                     if (mRaceState == eRaceState.RS_Victory)
                         aResult = 1;
                     byte aCarID = TPlayerData.Self.mCarList[TPlayerData.Self.mBasciData.mBattleCarIndex].Id;
-                    if (TPlayerData.Self.mRaceData.mRaceType == eRaceType.Normal)
+                    if (TPlayerData.Self.mRaceData.mRaceType == eRaceType.PVE)
                         TClientSendCommand.Self.Send_GameEnd(aResult, aCarID, TMissionData.Self.SearchDataByIndex(TPlayerData.Self.mRaceData.mMissionIndex).Index, TPlayerData.Self.mRaceData.mTime, TPlayerData.Self.mRaceData.mCoinCount);
                     else if (TPlayerData.Self.mRaceData.mRaceType == eRaceType.PVP)
                         TClientSendCommand.Self.Send_PvpGameEnd(TPlayerData.Self.mRaceData.mRivalUID, aResult, TMissionData.Self.SearchDataByIndex(TPlayerData.Self.mRaceData.mMissionIndex).Index, TPlayerData.Self.mRaceData.mCoinCount);

@@ -545,14 +545,14 @@ public class MMail : MonoBehaviour
 				tMailDataList[i].bNew		= TPlayerData.Self.mMailDataList[i].bNew;
 			}
 
-			XmlSaveLoad<MailXmlData[]>.SaveXML( EXMLKind.Local, cMailXmlPath, tMailDataList );
+			XmlSaveLoad<MailXmlData[]>.SaveXML( EXMLKind.Persistent, cMailXmlPath, tMailDataList );
 		}
 	}
 
 	void LoadXmlToData()
 	{
 		// Saved as an array but read back as a list; both serialize to the same element sequence.
-		List<MailXmlData> tMailDataList 	= XmlSaveLoad<List<MailXmlData> >.LoadXml( EXMLKind.Local, cMailXmlPath );
+		List<MailXmlData> tMailDataList 	= XmlSaveLoad<List<MailXmlData> >.LoadXml( EXMLKind.Persistent, cMailXmlPath );
 		if( tMailDataList != null )
 		{
 			for( int i = 0; i < tMailDataList.Count; i++ )
@@ -609,7 +609,7 @@ public class MMail : MonoBehaviour
 
 	public void CheckFriendBtnEnable()
 	{
-		mFriendBtn.gameObject.GetComponent<UIButton>().isEnabled = TPlayerData.Self.mPlayerAccountData.mSocialType != eSocialType.FB ? true : false;
+		mFriendBtn.gameObject.GetComponent<UIButton>().isEnabled = TPlayerData.Self.mPlayerAccountData.mSocialType != (byte)eSocialType.FaceBook ? true : false;
 	}
 
 	public void RePos()

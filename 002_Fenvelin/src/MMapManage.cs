@@ -1145,7 +1145,7 @@ public class MMapManage : MonoBehaviour
             #region 根據模式Set網格組索引
             // FIXIONTYPE always takes the first remaining group, while ALLRONDOM picks any
             // remaining one.
-            if (iRandommode == eMapRandomMode.FIXIONTYPE)
+            if (iRandommode == eMapRandomMode.EASYMODE)
             {
                 aMeshGroupIndex = TMapManage.Self.mUI.mMapMission.mGroupIndexAy[0];
             }

@@ -270,7 +270,7 @@ public class MPVPList : MonoBehaviour
                 TMissionFlow.Self.mRaceMessage.UpDatePVPMessage
 					(tmpRankData.mName, tmpRankData.mCarData,TPlayerData.Self.mRaceData.mRaceType, eBackType.PVPList);
                 
-                TCarInfo.Self.mInfo.SetRaceMessageInfo(tmpRankData.mCarData, default(eBackType));
+                TCarInfo.Self.mInfo.SetRaceMessageInfo(tmpRankData.mCarData, 0);
 
                 TCarInfo.Self.SetActive(true);
 

@@ -37,7 +37,7 @@ public class MParticle : MonoBehaviour
             mParticle = null;
         }
 
-        if (iPIndex == eWeatherParticle.NO_PARTICLE)
+        if (iPIndex == eWeatherParticle.Null)
         {
             return;
         }

@@ -317,7 +317,7 @@ public class MRaceBalance : MonoBehaviour
                     bool iCheckFlag = true;
 
                     //check login type
-                    if (TPlayerData.Self.mPlayerAccountData.mSocialType != (int)eLoginType.Facebook)
+                    if (TPlayerData.Self.mPlayerAccountData.mSocialType != (int)eSocialType.FaceBook)
                         iCheckFlag = false;
 
                     // Built as main mission × 100 + GetNowTaxChildCount, e.g. 2 and 5 give 205.
@@ -599,11 +599,11 @@ public class MRaceBalance : MonoBehaviour
 
         //Message
         string aMessage = string.Empty;
-        if (TPlayerData.Self.mRaceData.mRaceType == eRaceType.Story)
+        if (TPlayerData.Self.mRaceData.mRaceType == eRaceType.PVE)
         {
             //random
             aMessage = string.Format(
-                TLanguageMgr.GetString((eStrEnum)((int)eStrEnum.FBAutoPush_Message1 + Random.Range(0, 3)))
+                TLanguageMgr.GetString((eStrEnum)((int)eStrEnum.FBAutoPush_Message_1 + Random.Range(0, 3)))
                 , (TPlayerData.Self.mRaceData.mMainMissionIndex + 1).ToString());//story
         }
         else if (TPlayerData.Self.mRaceData.mRaceType == eRaceType.PVP)

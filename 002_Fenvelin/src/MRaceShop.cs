@@ -215,7 +215,7 @@ public class MRaceShop : MonoBehaviour
 				TSDebug.info("Race Mode = " + TPlayerData.Self.mRaceData.mRaceType.ToString());
 				// Only the request is sent here; the screen switch waits for SetToNextState,
 				// called when the start result comes back.
-				if(TPlayerData.Self.mRaceData.mRaceType == eRaceType.Normal)
+				if(TPlayerData.Self.mRaceData.mRaceType == eRaceType.PVE)
 					TClientSendCommand.Self.Send_GameStart(tmpData.Index, 0);
 				else if(TPlayerData.Self.mRaceData.mRaceType == eRaceType.PVP)
 					TClientSendCommand.Self.Send_PvpGameStart(TPlayerData.Self.mRaceData.mRivalUID, 0, tmpData.Index);
@@ -250,7 +250,7 @@ public class MRaceShop : MonoBehaviour
     {
         if (TPlayerData.Self.mBasciData.mTicket < iTicket)
         {
-            if (TPlayerData.Self.mPlayerAccountData.mSocialType == eSocialType.NoBind)
+            if (TPlayerData.Self.mPlayerAccountData.mSocialType == (byte)eSocialType.Null)
                 TSuggestionWindow.Self.mUI.OpenWindows(eWindowType.YNBox, 
                     eSuggestionFunction.BindSocial, eSuggestionFunction.BuyTicket, 
                     TLanguageMgr.GetString(eStrEnum.Sug_TicketNotEnough_NoSocial));

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using Fenvelin.Network;
 
 /// <summary>
 /// Screenshot screen with three states: picking a backdrop (ScreenShot), the saved-photo panel

@@ -104,27 +104,27 @@ public class MStore : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        if (MStore.eWaitServerResult.Wait == this.mServerState)
+        if (eWaitServerResult.Wait == this.mServerState)
         {
             this.mTimer += Time.deltaTime;
             // Same value as cWaitServerTimer.
             if (this.mTimer >= 10f)
             {
                 this.mTimer = 0f;
-                this.mServerState = MStore.eWaitServerResult.Null;
+                this.mServerState = eWaitServerResult.Null;
                 MGameSystem.Self.StartCoroutine(TGameMessage.Init(TLanguageMgr.GetString(eStrEnum.ERROR_DISCONNECT), eGameMessageFunction.OnStoreBtnClick));
                 return;
             }
         }
         else
         {
-            if (MStore.eWaitServerResult.Complete == this.mServerState)
+            if (eWaitServerResult.Complete == this.mServerState)
             {
                 this.mTimer += Time.deltaTime;
                 if (this.mTimer >= 1.5f)
                 {
                     this.mTimer = 0f;
-                    this.mServerState = MStore.eWaitServerResult.Null;
+                    this.mServerState = eWaitServerResult.Null;
                     TLoading.Self.SetActive(false);
                     return;
                 }
@@ -416,7 +416,7 @@ public class MStore : MonoBehaviour
                     byte id = TPlayerData.Self.mCarList[(int)TCarAssembler.Self.mCarCenter.GetNowCarIndex()].Id;
                     TClientSendCommand.Self.Send_StoreBuyItem(id, aItemID);
                     this.mTimer = 0f;
-                    this.mServerState = MStore.eWaitServerResult.Wait;
+                    this.mServerState = eWaitServerResult.Wait;
                 }
             }
         }
@@ -453,7 +453,7 @@ public class MStore : MonoBehaviour
         int aItemID = TItemData.Self.SearchItemIDByIndex(iItemIndex);
         TClientSendCommand.Self.Send_StoreBuyItem(0, aItemID);
         this.mTimer = 0f;
-        this.mServerState = MStore.eWaitServerResult.Wait;
+        this.mServerState = eWaitServerResult.Wait;
     }
 
     /// <summary>
@@ -475,7 +475,7 @@ public class MStore : MonoBehaviour
         {
             byte id = TPlayerData.Self.mCarList[(int)TCarAssembler.Self.mCarCenter.GetNowCarIndex()].Id;
             TClientSendCommand.Self.Send_StoreBuyItem(id, aItemID);
-            this.mServerState = MStore.eWaitServerResult.Wait;
+            this.mServerState = eWaitServerResult.Wait;
             TCarAssembler.Self.mCarAssembler.AddAssmbler(TCarAssembler.Self.mCarCenter.GetNowCarObj(), typeByIndex, aItemID);
         }
 
@@ -1115,7 +1115,7 @@ public class MStore : MonoBehaviour
     /// </summary>
     public void SetBuyItemComplete()
     {
-        this.mServerState = MStore.eWaitServerResult.Complete;
+        this.mServerState = eWaitServerResult.Complete;
     }
 
     /// <summary>

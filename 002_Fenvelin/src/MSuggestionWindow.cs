@@ -284,7 +284,7 @@ public class MSuggestionWindow : MonoBehaviour
         mNowItemIndex = iItemIndex;
         // Cars in the store show the new-car icon held in player data, because the item index here
         // does not point at a part icon.
-        if (iType == eWindowType.Store && TStore.Self.mUI.GetStoreState() == eStoreState.Car) 
+        if (iType == eWindowType.Store && TStore.Self.mUI.GetStoreState() == eStoreState.NewCar) 
         {
             TItemData.Self.ChangeIconAtals(mIcon, TPlayerData.Self.mNewCarIconID);
         }
@@ -800,7 +800,7 @@ public class MSuggestionWindow : MonoBehaviour
         TStore.Self.mUI.SetBackBtnActive(true);
         // Car-select arrows stay hidden on the Car and Ticket tabs, and are shown elsewhere only
         // when the player owns more than one car.
-        if (TStore.Self.mUI.GetStoreState() == eStoreState.Car || TStore.Self.mUI.GetStoreState() == eStoreState.Ticket)
+        if (TStore.Self.mUI.GetStoreState() == eStoreState.NewCar || TStore.Self.mUI.GetStoreState() == eStoreState.Ticket)
             TMainMenu.Self.mUI.CarSelectBtnsSetActive(false);
         else if (TPlayerData.Self.mCarList.Count > 1)
             TMainMenu.Self.mUI.CarSelectBtnsSetActive(true);
@@ -1166,7 +1166,7 @@ public class MSuggestionWindow : MonoBehaviour
                     // Store purchases branch again on the store's current tab. A tab not listed
                     // here (for example Car vs Parts vs Series vs Ticket) makes Yes do nothing but
                     // close.
-                    if (TStore.Self.mUI.GetStoreState() == eStoreState.Car)
+                    if (TStore.Self.mUI.GetStoreState() == eStoreState.NewCar)
                     {
                         // 購買新車
                         TStore.Self.mUI.BuyNewCar();
@@ -1236,7 +1236,7 @@ public class MSuggestionWindow : MonoBehaviour
 
                     // The coin or oil balance is checked on the client before a race is started.
                     // If the player cannot pay, no start request is sent at all.
-                    if (TPlayerData.Self.CheckCoinAndOil((int)lItemData.CostType, lItemData.Cost))
+                    if (TPlayerData.Self.CheckCoinAndOil(lItemData.CostType, lItemData.Cost))
                     {
 
                         TSDebug.info("Click ItemBtn Yes");
@@ -1247,7 +1247,7 @@ public class MSuggestionWindow : MonoBehaviour
                         // The same race-item purchase starts either an AI race with the mission
                         // index or a PVP race with the rival's UID. Any other race type sends
                         // nothing.
-                        if (TPlayerData.Self.mRaceData.mRaceType == eRaceType.AIRace)
+                        if (TPlayerData.Self.mRaceData.mRaceType == eRaceType.PVE)
                         {
                             TClientSendCommand.Self.Send_GameStart((int)(TMissionData.Self.SearchDataByIndex(TPlayerData.Self.mRaceData.mMissionIndex).Index), lItemData.ID);
                         }

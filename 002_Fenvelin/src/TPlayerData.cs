@@ -220,13 +220,13 @@ public class TPlayerData
 	}
 	public void SetPlayerAccountXml()
 	{
-		XmlSaveLoad<PlayerAccountData>.SaveXML(EXMLKind.LOCAL, cXMLPath, mPlayerAccountData);
+		XmlSaveLoad<PlayerAccountData>.SaveXML(EXMLKind.Persistent, cXMLPath, mPlayerAccountData);
 	}
 		
 	public	void ReadPlayerAccountXml()
 	{
 		Debug.Log ("ReadPlayerAccountXml");
-		mPlayerAccountData = XmlSaveLoad<PlayerAccountData>.LoadXml(EXMLKind.LOCAL, cXMLPath);
+		mPlayerAccountData = XmlSaveLoad<PlayerAccountData>.LoadXml(EXMLKind.Persistent, cXMLPath);
 
 		// With no saved file, defaults are used: music and sound value 0, shake on, move speed
 		// 27.5.
@@ -262,7 +262,7 @@ public class TPlayerData
 		{
 			bSocialLoginInGame = false;
 			
-			mPlayerAccountData.mSocialType = (byte)eSocialMediaTool.FaceBook;
+			mPlayerAccountData.mSocialType = (byte)eSocialType.FaceBook;
 			mPlayerAccountData.mSocialID = TFBLogin.mFBID;
 			mPlayerAccountData.mUserPicURL = TFBLogin.mURL;
 			mPlayerAccountData.mMusic = 0;

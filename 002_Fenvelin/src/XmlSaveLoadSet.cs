@@ -1,5 +1,7 @@
 using UnityEngine;
 
+// Left out of the build: the library's Fenvelin.Network.XmlSaveLoadSet is the one TSXmlSaveLoad reads.
+#if GAME_XMLSAVELOADSET
 public static class XmlSaveLoadSet{
 
 	/// <summary>
@@ -7,3 +9,4 @@ public static class XmlSaveLoadSet{
 	/// </summary>
 	public static string mPath = string.Empty;
 }
+#endif

@@ -65,12 +65,15 @@ public enum eConnectState {
     WaitLoginComplete
 }
 
+// Left out of the build: MCreateRole.cs declares this enum too, and its copy is the one the game uses.
+#if GCOMMON_DUPLICATES
 // Create state
 public enum eCreateState {
 	ToName = 0,
 	CreateCar,
 	Null
 };
+#endif
 
 // EXMLHandle
 public enum EXMLKind : byte
@@ -87,7 +90,7 @@ public enum eCarActState {Normal = 0, Ahead1, Ahead2, Behind1, Behind2 };
 public enum eRaceType { PVE = 0, PVP };
 
 // Mail type 2011/2/21
-public enum eMailType { Gift_Ticket = 0, Flag, Note, Gift_Item, Gift_Oil, Gift_Coin };
+public enum eMailType { Gift_Ticket = 0, Flag, Note, Gift_Item, Gift_Oil, Gift_Coin, Gift_ReCall };
 
 // sns type 2011/2/21
 public enum eSocialType { Null = 0, FaceBook, Kakao };
@@ -112,6 +115,8 @@ public enum eMissionMode {
     COUNT
 }
 
+// Left out of the build: MObsEffect.cs declares this enum too, and its copy is the one the game uses.
+#if GCOMMON_DUPLICATES
 // Effect type
 public enum eEffectType {
     Null = 0,
@@ -137,7 +142,10 @@ public enum eEffectType {
     /// </summary>
     Count
 }
+#endif
 
+// Left out of the build: MObsAction.cs declares this enum too, and its copy is the one the game uses.
+#if GCOMMON_DUPLICATES
 // Obstacle action type
 public enum eObsActionType {
     /// <summary>
@@ -156,6 +164,7 @@ public enum eObsActionType {
     HorizontalLeft,
     HorizontalRight
 }
+#endif
 
 // Weather
 public enum eWeatherParticle 
@@ -372,6 +381,7 @@ public enum eIAPKeyType {
     NULL = 0,
     CHT,
     MOL,
+    Global,
 }
 
 public enum eLogoType {
@@ -379,12 +389,16 @@ public enum eLogoType {
     Mask,
     SocialLogo,
     FenvelinLogo,
+    Social,
 }
 
 public enum eBackType {Normal = 0 , PVPList, MissionRank, Mail, Friend};
 
+// Left out of the build: MFriend.cs declares this enum too, and its copy is the one the game uses.
+#if GCOMMON_DUPLICATES
 [Serializable]
 public enum eFriendUIState {Roster = 0, Quick}
+#endif
 
 public enum eChangeCarShowState {FadeIn = 0, Show, FadeOut};
 
@@ -412,6 +426,8 @@ public enum eRaceShopState { Null = 0, GoRace };
 /// </summary>
 public enum eMapRandomMode {EASYMODE = 0, ALLRONDOM,COUNT };
 
+// Left out of the build: MCheckVersion.cs declares this enum too, and its copy is the one the game uses.
+#if GCOMMON_DUPLICATES
 public enum eGameDataCheck
 {
 	/// <summary>
@@ -432,6 +448,7 @@ public enum eGameDataCheck
 	Error,
 	Complete
 }
+#endif
 
 // Win, Lose
 public enum eRaceState {RS_Null = 0 , RS_Ready , RS_Victory , RS_Lose};
