@@ -16,7 +16,10 @@ using UnityEngine;
 
 public static class Player
 {
-	const float FrameTime = 1f / 60f;
+	const double FrameTime = 1.0 / 60;
+
+	static readonly Stopwatch clock = Stopwatch.StartNew();
+	static double lastFrame;
 
 	public static int Main(string[] args)
 	{
@@ -79,12 +82,14 @@ public static class Player
 		}
 	}
 
-	// One frame, then a sleep for the rest of its time.
+	// One frame, then a sleep for the rest of its time. Time.deltaTime is the real time since the
+	// last frame, as in Unity, and at most a third of a second.
 	static void Frame()
 	{
-		Stopwatch clock = Stopwatch.StartNew();
-		Engine.Tick(FrameTime);
-		int rest = (int)(FrameTime * 1000 - clock.ElapsedMilliseconds);
+		double start = clock.Elapsed.TotalSeconds;
+		Engine.Tick((float)Math.Min(start - lastFrame, 1.0 / 3));
+		lastFrame = start;
+		int rest = (int)((start + FrameTime - clock.Elapsed.TotalSeconds) * 1000);
 		if (rest > 0) {
 			Thread.Sleep(rest);
 		}
