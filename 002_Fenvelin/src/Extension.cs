@@ -69,13 +69,7 @@ public static class Extension
 	/// </summary>
 	public static UnityEngine.Object Load(this UnityEngine.Object[] iBundle, string iName)
 	{
-		foreach (UnityEngine.Object aAsset in iBundle)
-		{
-			if (aAsset != null && aAsset.name == iName)
-				return aAsset;
-		}
-		Debug.Log("Extension.Load: no asset " + iName);
-		return null;
+		return iBundle.Load(iName, typeof(UnityEngine.Object));
 	}
 
 	/// <summary>
