@@ -522,7 +522,7 @@ public class MCarManage : MonoBehaviour
 
 
     /// <summary>
-    /// Bounds are in anchor-scaled UI units. In Full mode, the bottom margin is reduced by the
+    /// Bounds are in anchor-scaled UI units. In Width mode, the bottom margin is reduced by the
     /// shelter deviation. In Height mode, the width is reduced by the deviation on both sides. If
     /// the mode is neither, the bounds keep their previous values, which start at 0.
     /// </summary>
@@ -530,7 +530,7 @@ public class MCarManage : MonoBehaviour
     {
         Single anchorSize = MGameSystem.Self.GetAnchorObj().GetComponent<UIAnchorScale>().mSize;
 
-        // With a 1280x720 screen and an anchor size of 1, Full mode gives left/right ±320. With a
+        // With a 1280x720 screen and an anchor size of 1, Width mode gives left/right ±320. With a
         // deviation of 40, bottom = -360+40+25 = -295.
         Single aWidth = Screen.width / anchorSize;
         Single aHeight = Screen.height / anchorSize;

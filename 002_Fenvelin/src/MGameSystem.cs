@@ -490,7 +490,7 @@ public class MGameSystem : MonoBehaviour
     }
     /// <summary>
     /// Runs after touch-to-start. A missing uuid sends the player to the login screen. Otherwise
-    /// the player logs in with the saved social type, and for Wechat or unknown types nothing is
+    /// the player logs in with the saved social type, and for Kakao or unknown types nothing is
     /// sent.
     /// </summary>
     public IEnumerator TitleToNext()

@@ -1143,7 +1143,7 @@ public class MMapManage : MonoBehaviour
             #endregion 結束
 
             #region 根據模式Set網格組索引
-            // FIXIONTYPE always takes the first remaining group, while ALLRONDOM picks any
+            // EASYMODE always takes the first remaining group, while ALLRONDOM picks any
             // remaining one.
             if (iRandommode == eMapRandomMode.EASYMODE)
             {

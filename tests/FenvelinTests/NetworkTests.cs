@@ -136,10 +136,10 @@ public class NetworkTests
 	public void DispatchServerInfoMatchesGameAndCore()
 	{
 		TSConfig.dispatchServerList.Clear();
-		TSConfig.dispatchServerList.Add(new DispatchServer { GameName = "FunkyRacer", CoreName = "A", IP = "first" });
-		TSConfig.dispatchServerList.Add(new DispatchServer { GameName = "FunkyRacer", CoreName = "B", IP = "second" });
-		Assert.Equal("second", TSConfig.GetDispatchServerInfo("FunkyRacer", "B").IP);
-		Assert.Null(TSConfig.GetDispatchServerInfo("FunkyRacer", "C"));
+		TSConfig.dispatchServerList.Add(new DispatchServer { GameName = "Game", CoreName = "A", IP = "first" });
+		TSConfig.dispatchServerList.Add(new DispatchServer { GameName = "Game", CoreName = "B", IP = "second" });
+		Assert.Equal("second", TSConfig.GetDispatchServerInfo("Game", "B").IP);
+		Assert.Null(TSConfig.GetDispatchServerInfo("Game", "C"));
 		TSConfig.dispatchServerList.Clear();
 	}
 
