@@ -47,8 +47,8 @@ public static class Player
 					output.WriteLine("Player: wait needs seconds: " + argument);
 					break;
 				}
-				Stopwatch clock = Stopwatch.StartNew();
-				while (clock.Elapsed.TotalSeconds < seconds && !Engine.QuitRequested) {
+				double end = clock.Elapsed.TotalSeconds + seconds;
+				while (clock.Elapsed.TotalSeconds < end && !Engine.QuitRequested) {
 					Frame();
 				}
 				break;
