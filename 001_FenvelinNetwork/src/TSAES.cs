@@ -94,7 +94,13 @@ namespace Fenvelin.Network
 				{
 					using (CryptoStream cryptoStream = new CryptoStream(memoryStream, transform, CryptoStreamMode.Read))
 					{
-						cryptoStream.Read(array, 0, array.Length);
+						int total = 0;
+						int read;
+						while ((read = cryptoStream.Read(array, total, array.Length - total)) > 0)
+						{
+							total += read;
+						}
+						Array.Resize(ref array, total);
 					}
 				}
 			}

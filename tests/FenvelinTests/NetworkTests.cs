@@ -32,6 +32,8 @@ public class NetworkTests
 			Assert.NotNull(frame);
 			Assert.Equal(new byte[] { 0x23, 0x54, 0x50, 0x23 }, frame.Take(4).ToArray());
 			Assert.Equal(frame.Length, BitConverter.ToInt32(frame, 4));
+			TSSecurity aes = new TSSecurity(TSConfig.KeyBytes, TSConfig.SaltBytes);
+			Assert.Equal(new byte[] { 1, 2, 3 }, aes.Decrypt(aes.Encrypt(new byte[] { 1, 2, 3 })));
 			if (!security)
 				Assert.Equal(new byte[] { 0xf9, 0x2a, 1, 0, 2, 0, 3, 0, 3, 5, 0, 0, 0, 0xf9, 0xff, 0xff, 0xff }, frame.Skip(12).Take(17).ToArray());
 			TSMessage back = TSMessage.decode(frame, (uint)frame.Length);
