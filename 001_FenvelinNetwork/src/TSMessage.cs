@@ -331,7 +331,7 @@ public class TSMessage
 					totalMsg [1] = 0x54;
 					totalMsg [2] = 0x50;
 					totalMsg [3] = 0x23;
-					parser.ushortToBytes ((ushort)totalMsg.Length).CopyTo (totalMsg, 4);
+					parser.uint32ToBytes ((uint)totalMsg.Length).CopyTo (totalMsg, 4);
 					TSDebug.LogVerbose ("Packets Encryption Complite. Length:" + totalMsg.Length + "(Bytes)");
 					return totalMsg;
 				} catch (Exception e) {

@@ -41,6 +41,12 @@ public class NetworkTests
 			Assert.Equal(3, back.GetByte(0));
 			Assert.Equal(new[] { 5, -7 }, new[] { back.GetInt(0), back.GetInt(1) });
 			Assert.Equal(new[] { "ab", "c", "ä" }, new[] { back.GetString(0), back.GetString(1), back.GetString(2) });
+			// 65535 bytes in the clear, more than 65535 once encrypted.
+			TSMessage big = new TSMessage(11001);
+			big.AddString(new string('x', 65515));
+			byte[] bigFrame = TSMessage.encode(big);
+			Assert.Equal(bigFrame.Length, BitConverter.ToInt32(bigFrame, 4));
+			Assert.Equal(65515, TSMessage.decode(bigFrame, (uint)bigFrame.Length).GetString(0).Length);
 		} finally {
 			TSConfig.SECURITY = false;
 		}
