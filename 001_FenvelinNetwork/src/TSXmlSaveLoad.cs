@@ -37,7 +37,8 @@ namespace Fenvelin.Network
 			// A missing file returns default(T) rather than throwing.
 			if (!(f.Exists))
 				return default(T);
-			StreamReader reader = f.OpenText();
+			// XOR-ed files hold one byte a char, so they are read as Latin-1, as SaveXML writes them.
+			StreamReader reader = new StreamReader(iFilePath, iEnCode == 0 ? Encoding.UTF8 : Encoding.GetEncoding(28591));
 			string str = reader.ReadToEnd();
 			reader.Close();
 			return (T)_DeserializeXML(str, iEnCode, new Type[0]);
@@ -55,15 +56,16 @@ namespace Fenvelin.Network
 			if (!System.IO.File.Exists(szPath))
 				System.IO.Directory.CreateDirectory(szPath);
 			StreamWriter writer;
+			Encoding encoding = iEnCode == 0 ? new UTF8Encoding(false) : Encoding.GetEncoding(28591);
 			// An existing file is deleted and recreated, so its old content is fully replaced.
 			if (!f.Exists)
 			{
-				writer = f.CreateText();
+				writer = new StreamWriter(f.FullName, false, encoding);
 			}
 			else
 			{
 				f.Delete();
-				writer = f.CreateText();
+				writer = new StreamWriter(f.FullName, false, encoding);
 			}
 			writer.Write(szStr);
 			writer.Close();
@@ -94,7 +96,7 @@ namespace Fenvelin.Network
 				int jCount = bData.Length;
 				for (int i = 0; i < jCount; ++i)
 					bData[i] = (byte)(bData[i] ^ iEnCode);
-				szReturn = _Byte2String(bData);
+				szReturn = Encoding.GetEncoding(28591).GetString(bData);
 			}
 			return szReturn;
 		}
@@ -106,7 +108,7 @@ namespace Fenvelin.Network
 				istr =  new MemoryStream(_String2Byte(iData));
 			else
 			{
-				byte[] bData = _String2Byte(iData);
+				byte[] bData = Encoding.GetEncoding(28591).GetBytes(iData);
 				int jCount = bData.Length;
 				for (int i = 0; i < jCount; ++i)
 					bData[i] = (byte)(bData[i] ^ iEnCode);

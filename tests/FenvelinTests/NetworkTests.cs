@@ -137,6 +137,8 @@ public class NetworkTests
 		Account back = TSXmlSaveLoad<Account>.LoadXml(Path.Combine(dir, "a.xml"));
 		Assert.Equal("n", back.Name);
 		Assert.Equal(9, back.Coins);
+		TSXmlSaveLoad<Account>.SaveXML("x.xml", new Account { Name = "n", Coins = 9 }, 0xAA);
+		Assert.Equal(9, TSXmlSaveLoad<Account>.LoadXmlEx(Path.Combine(dir, "x.xml"), 0xAA).Coins);
 		Assert.Null(TSXmlSaveLoad<Account>.LoadXml(Path.Combine(dir, "none.xml")));
 	}
 
