@@ -21,8 +21,8 @@ public class MCutsceneUI : MonoBehaviour
 
     void Update()
     {
-        // Only a rewind sets mCloseCutsceneTime. After a normal play, bSetActive stays true,
-        // because the countdown starts at 0 and unset becomes false only once the timer runs out.
+        // Both a normal play and a rewind set mCloseCutsceneTime to the cutscene's length,
+        // and bSetActive becomes false only once that countdown runs out.
         if (mActiveCRObj && bSetActive)
         {
             mCloseCutsceneTime -= Time.deltaTime;
@@ -54,6 +54,7 @@ public class MCutsceneUI : MonoBehaviour
             Debug.Log("Can not be found Cutscene!!");
             return;
         }
+        mCloseCutsceneTime = mCutscene.GetTotalTime();
         bSetActive = true;
         // Playing is cleared before Play so that the same cutscene can be started again.
         mCutscene.playing = false;
