@@ -23,9 +23,11 @@ public static class GLoadBundle
         if (www.error != null)
         {
             Debug.Log(www.error);
+            www.Dispose();
+            iOnLoadFin(null);
+            yield break;
         }
-        // www is never null here, so this block runs even after an error, when assetBundle may be
-        // missing.
+        // www is never null here; on an error the callback has already received null above.
         if (www != null)
         {
             aBundleAy = www.assetBundle.LoadAll();
@@ -55,6 +57,9 @@ public static class GLoadBundle
         if (www.error != null)
         {
             Debug.Log(www.error);
+            www.Dispose();
+            iOnLoadFin(null, _id);
+            yield break;
         }
         if (www != null)
         {
@@ -78,6 +83,9 @@ public static class GLoadBundle
         if (www.error != null)
         {
             Debug.Log(www.error);
+            www.Dispose();
+            iOnLoadFin(null);
+            yield break;
         }
         if (www != null)
         {
