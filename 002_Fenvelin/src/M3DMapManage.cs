@@ -21,12 +21,12 @@ public class M3DMapManage : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Scrolls four map copies along +x each physics step while play is not stopped; the copy at
-	/// mNowIndex is always the one farthest along x.
+	/// Scrolls four map copies along +x each physics step while play is not stopped and the map
+	/// bundle has loaded; the copy at mNowIndex is always the one farthest along x.
 	/// </summary>
 	void FixedUpdate()
 	{
-		if (!MGameSystem.Self.bGamePlayStop)
+		if (!MGameSystem.Self.bGamePlayStop && m3DMapAy != null)
 		{
 			for (int i = 0; i < cMax3DMapCount; i++)
 			{
