@@ -347,11 +347,11 @@ public class MAchievement : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Always jumps the grid back to page 1 while mNowPage keeps its old value; SetActive calls
+	/// Rebuilds the icons of the current page, mNowPage; SetActive calls
 	/// this on every show and hide, so the icons reflect the latest finish flags.
 	/// </summary>
 	public void UpdateIcon() {
-		ShowAchievement(1);
+		ShowAchievement(mNowPage);
 	}
 
 }

@@ -169,6 +169,7 @@ public class MInAppPurchases : MonoBehaviour {
     /// </summary>
     public void ShowPurchaseItem(byte iPage)
     {
+        mNowPage = iPage;
         GameObject aTempObj;
         byte aRow, aIndex;
         PurchaseItemData aItemData;
