@@ -145,7 +145,7 @@ public class MAchievementBox : MonoBehaviour {
 				break;
 			case "Btn_Post":
 				// Reads entry 0 before it is removed, so the post uses the entry on screen.
-				TFBLogin.Self.FBPostMessageExtra ( eAchievementBoxType.Achievement , mAchievementBoxDataList[0].mAchievementID );
+				TFBLogin.Self.FBPostMessageExtra ( mAchievementBoxDataList[0].mType , mAchievementBoxDataList[0].mAchievementID );
 				if ( mAchievementBoxDataList.Count <= 0 ){
 					gameObject.SetActive( false );
 				}
