@@ -53,7 +53,7 @@ public class MBag : MonoBehaviour
     /// Holds the player's item indexes (not IDs) in the bag; equipping and unequipping edit this
     /// copy.
     /// </summary>
-    private int[] mItemIndexAy;     // 排序道具的indexID
+    public int[] mItemIndexAy;      // 排序道具的indexID
     /// <summary>
     /// Item indexes on the current tab; paging reads it in windows of cItemCount from
     /// mNowItemIndex.
@@ -482,8 +482,9 @@ public class MBag : MonoBehaviour
         if (iT < 0) iT = 0;
 
         MBasicData iTempBasicData = mEquipBtns[iT].gameObject.GetComponent<MBasicData>();
-        // Its return value is not checked, so the new part is put in the slot even when a full bag
-        // stopped the old part from going back.
+        // The new part leaves the bag before the old part goes back, so a swap also works in a
+        // full bag.
+        RemoveItemFromAy(iEquipIndex);
         UnloadEquip(iEquipType);
 
         // 各別存入背包與裝備
@@ -501,7 +502,6 @@ public class MBag : MonoBehaviour
 
         // 發送資料
         TCarAssembler.Self.mCarCenter.SetItmeIDByType(iEquipType, iTempBasicData.ID);
-        RemoveItemFromAy(iEquipIndex);
         OrderItme(iEquipType);
 
         // Marks the current car so its setup is sent to the server when leaving the bag or
@@ -520,7 +520,7 @@ public class MBag : MonoBehaviour
             return false;
 
         // 道具以及裝備欄位問題
-        if (TPlayerData.Self.mBag.mItemIndexAy.Length == TPlayerData.Self.mBag.mMaxCount)
+        if (mItemIndexAy.Length == TPlayerData.Self.mBag.mMaxCount)
         {
             return false;
         }
@@ -711,6 +711,10 @@ public class MBag : MonoBehaviour
                                 mRightBtn.gameObject.SetActive(false);
                             }
                         }
+                        else
+                        {
+                            mRightBtn.gameObject.SetActive(true);
+                        }
                     }
                     SetBagItem();
                 }
@@ -735,7 +739,8 @@ public class MBag : MonoBehaviour
                     else
                     {
                         mNowItemIndex += cItemCount;
-                        if ((mOrderItemIndexAy.Length - mNowItemIndex) < cItemCount)
+                        mLeftBtn.gameObject.SetActive(true);
+                        if ((mOrderItemIndexAy.Length - mNowItemIndex) <= cItemCount)
                         {
                             mLeftBtn.gameObject.SetActive(true);
                             mRightBtn.gameObject.SetActive(false);

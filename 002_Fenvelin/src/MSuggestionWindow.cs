@@ -719,7 +719,7 @@ public class MSuggestionWindow : MonoBehaviour
 
         // Once the unequipped part has filled the bag to its limit, the player is asked straight
         // away whether to buy more space.
-        if (TPlayerData.Self.mBag.mItemIndexAy.Length == TPlayerData.Self.mBag.mMaxCount)
+        if (TBag.Self.mUI.mItemIndexAy.Length == TPlayerData.Self.mBag.mMaxCount)
         {
             TSuggestionWindow.Self.mUI.OpenWindows(eWindowType.Message, eSuggestionFunction.BuyBag, eSuggestionFunction.Cancle, TLanguageMgr.GetString(eStrEnum.Bag_FullBuy));
         }
