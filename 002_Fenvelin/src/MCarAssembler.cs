@@ -162,12 +162,16 @@ public class MCarAssembler : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Removal happens before the new load is started. For Roof, Side and Tail, the old child is
+	/// Removal happens before the new load is started, except for a Wish or Tire with a non-zero
+	/// ID, whose texture is simply replaced. For Roof, Side and Tail, the old child is
 	/// destroyed before the new one is added under the same name.
 	/// </summary>
 	public void ChangeAvatar(GameObject iCarObj, eAvatarType iType, int iItemID) 
 	{
-		RemoveAvatarMesh(iCarObj, iType);
+		if (iItemID == 0 || (iType != eAvatarType.Wish && iType != eAvatarType.Tire))
+		{
+			RemoveAvatarMesh(iCarObj, iType);
+		}
 		AddAssmbler(iCarObj, iType, iItemID);		
 	}
 	
