@@ -432,9 +432,9 @@ public class MCarCenter : MonoBehaviour {
 	public CarData GetBattleCarData() {
 		CarData aCardata = null;
 		for (byte i = 0; i < carList.Count; i++) {
-			// Compares the car Id with the battle index. If several cars match, the last one wins.
+			// Compares the list position with the battle index.
 			// If none match, this returns null.
-			if( carList[i].Id == TPlayerData.Self.mBasciData.mBattleCarIndex){
+			if( i == TPlayerData.Self.mBasciData.mBattleCarIndex){
 				
 				aCardata = carList[i];
 			}
