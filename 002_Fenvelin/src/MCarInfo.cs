@@ -90,14 +90,13 @@ public class MCarInfo : MonoBehaviour {
 		LevelExp aLevel = TLevelExpData.Self.GetLevelData(aData.Level);
         LevelExp aNextLevel = TLevelExpData.Self.GetLevelData((byte)(aData.Level + 1));
 		string aExpMaxString = @"---";
-		// "---" is meant for an unknown level, but the lines below still read aLevel and
-		// aNextLevel.
-		if (aLevel != null) aExpMaxString = (aNextLevel.TotalExp - aLevel.TotalExp).ToString();
+		// "---" is meant for an unknown level or the highest level; the bar is then shown full.
+		if (aLevel != null && aNextLevel != null) aExpMaxString = (aNextLevel.TotalExp - aLevel.TotalExp).ToString();
 
 		float percent = 0;
 		float progress = 0;
 
-        if (aData.EXP < aNextLevel.TotalExp - aLevel.TotalExp)
+        if (aLevel != null && aNextLevel != null && aData.EXP < aNextLevel.TotalExp - aLevel.TotalExp)
 		{
             percent = (float)aData.EXP / (aNextLevel.TotalExp - aLevel.TotalExp);
             progress = (float)aData.EXP / (aNextLevel.TotalExp - aLevel.TotalExp);
