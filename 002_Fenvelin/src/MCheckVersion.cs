@@ -71,8 +71,7 @@ public class MCheckVersion:MonoBehaviour
         }
         else if (mState == eGameDataCheck.WaitDeleteData)
         {
-            // Idle until FinishDeleteBundleData runs. If that load never completes, the check
-            // stays here.
+            // Idle until FinishDeleteBundleData runs; a failed load goes back to Wait.
             return;
         }
         else if (mState == eGameDataCheck.DeleteData)
@@ -142,19 +141,23 @@ public class MCheckVersion:MonoBehaviour
         }
         else if (mState == eGameDataCheck.WaitUpdateFiles)
         {
-            // A failed or empty download leaves the state unchanged, so this branch keeps checking
-            // the same finished request every frame and never retries.
+            // A failed or empty download goes back to GetUpdateFiles, so the same entry is
+            // requested again.
             if (mWWW.isDone)
             {
                 if (mWWW.error != null)
                 {
                     Debug.Log("wait missing " + mWWW.error);
+                    mState = eGameDataCheck.GetUpdateFiles;
                 }
                 else
                 {
                     Debug.Log("download missing file " + mURL + " completed");
-                    if (mWWW.bytes == null)
+                    if (mWWW.bytes == null || mWWW.bytes.Length == 0)
+                    {
                         Debug.Log("nothing");
+                        mState = eGameDataCheck.GetUpdateFiles;
+                    }
                     else
                     {
                         mState = eGameDataCheck.SaveUpdateFile;
@@ -229,9 +232,13 @@ public class MCheckVersion:MonoBehaviour
                 return;
             }
 
-            // These states are not restarted. The inventory states have not loaded the version
-            // data yet, and Error and Complete are final.
-            if (mState == eGameDataCheck.InitInventory ||
+            // These states are not restarted. The earlier states have not loaded or checked the
+            // version data yet, and Error and Complete are final.
+            if (mState == eGameDataCheck.Wait ||
+                mState == eGameDataCheck.WaitDeleteData ||
+                mState == eGameDataCheck.DeleteData ||
+                mState == eGameDataCheck.CheckGameVersion ||
+                mState == eGameDataCheck.InitInventory ||
                 mState == eGameDataCheck.WaitInventory ||
                 mState == eGameDataCheck.ParseInventory ||
                 mState == eGameDataCheck.Error ||
@@ -267,6 +274,12 @@ public class MCheckVersion:MonoBehaviour
 
     void FinishDeleteBundleData(Object[] iBundle)
     {
+        // A failed load gives null; Wait loads the delete list again.
+        if (iBundle == null)
+        {
+            mState = eGameDataCheck.Wait;
+            return;
+        }
         // Once the delete list is parsed, Update can delete the files.
         mDeleteFileList = Extension.XmlToData<List<DeleteData>>(iBundle, "DeleteData");
         mState = eGameDataCheck.DeleteData;
@@ -291,6 +304,14 @@ public class MCheckVersion:MonoBehaviour
 
     void FinishBundleData(Object[] iBundle)
     {
+        // A failed load gives null, so the version data is requested again.
+        if (iBundle == null)
+        {
+            MGameSystem.Self.StartCoroutine(
+                GLoadBundle.LoadServerAssetBundle(  mURL ,  "FunkyRacerVersion",
+                                                    new GLoadBundle.OnLoadBundleFinish(FinishBundleData)));
+            return;
+        }
         mFunkyRacerVersion = Extension.XmlToData<List<FunkyRacerVersion>>(iBundle, "FunkyRacerVersion");
         // ReadSavedData is expected to end by calling InitFinish, which releases the WaitInventory
         // state.
