@@ -167,7 +167,7 @@ public class MClientConnect : MonoBehaviour
 	/// </summary>
 	public void CheckClientConnect(TSActionBase iAction)
 	{
-		if (this.mClient.IsConnected())
+		if (this.mClient.IsConnected() && this.mState == eConnectState.Null)
 		{
 			this.bWait = true;
 			this.mWaitTimer = 0f;
@@ -197,7 +197,10 @@ public class MClientConnect : MonoBehaviour
 		}
 		else
 		{
-			this.mState = eConnectState.Connect;
+			if (!this.mClient.IsConnected())
+			{
+				this.mState = eConnectState.Connect;
+			}
 			if (iAction.GetAction() != 11016)
 			{
 				TLoading.Self.SetActive(true);
