@@ -118,6 +118,7 @@ public class MCreateRole:MonoBehaviour
         // Shows the first car's colours and applies its first colour, then hides the panel until
         // ToCreatCar.
         mState = eCreateState.ToName;
+        mColorItemID = mCarAvatarData[0].AvatarID1;
         SetBtnSprite();
         TCarAssembler.Self.mCarAssembler.SetBodyDefault(TCarAssembler.Self.mCarCenter.GetNowCarObj());
         TCarAssembler.Self.mCarAssembler.ChangeAvatar(TCarAssembler.Self.mCarCenter.GetNowCarObj(), eAvatarType.BodyGround, mCarAvatarData[0].AvatarID1);
