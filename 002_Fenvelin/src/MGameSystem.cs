@@ -199,8 +199,8 @@ public class MGameSystem : MonoBehaviour
         }
         // While a server reply is pending, the timer grows by frame time. After 40 seconds
         // (cReLoginTime) the relogin prompt is shown and the timer starts again, so a reply that
-        // never comes raises the prompt every 40 seconds. The timer is not reset when a reply
-        // arrives, so waits add up over the session.
+        // never comes raises the prompt every 40 seconds. The timer is reset when no reply is
+        // pending, so each wait is timed on its own.
         if (TClientSendCommand.Self != null && TClientSendCommand.Self.WaitServerResult())
         {
             mLoginTimer += Time.deltaTime;
@@ -209,6 +209,10 @@ public class MGameSystem : MonoBehaviour
                 mLoginTimer = 0.0f;
                 Self.StartCoroutine(TGameMessage.Init(TLanguageMgr.GetString(eStrEnum.ERROR_DISCONNECT), eGameMessageFunction.OnReLoginBtnClick));
             }
+        }
+        else
+        {
+            mLoginTimer = 0.0f;
         }
         // Server errors are stored by SetGameError and shown here on the main thread, one per
         // frame. A second error before this frame overwrites the first.
