@@ -21,8 +21,8 @@ public class MGarage : MonoBehaviour
 	const float cScrollHeight = 0.004f;
 	GameObject mEffObj;
 	UISprite mEffSprite;
-	Shader mVictoryShader = Shader.Find("Unlit/Texture");
-	Shader mLoseShader = Shader.Find("Diffuse");
+	Shader mVictoryShader;
+	Shader mLoseShader;
 	string mBGName;
 	string mGroundName;
 
@@ -69,6 +69,8 @@ public class MGarage : MonoBehaviour
 	}
 	public void Init()
 	{
+		mVictoryShader = Shader.Find("Unlit/Texture");
+		mLoseShader = Shader.Find("Diffuse");
 		mGround = Extension.GetChildGameObject(gameObject, "GarageBody/Cube");
 		mGround.SetActive(true);
 		mBGSprite = Extension.GetChildGameObject(gameObject, "GarageBody/BG").GetComponent<UISprite>();
