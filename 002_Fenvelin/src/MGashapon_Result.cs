@@ -85,7 +85,7 @@ public class MGashapon_Result : MonoBehaviour {
 
     /// <summary>
     /// _itemList must hold at least 11 entries for type 1 and at least 1 for type 2, or indexing
-    /// throws. A zero id leaves that slot's sprite as it was, so icons from an earlier draw stay
+    /// throws. A zero id hides that slot's icon, so icons from an earlier draw do not stay
     /// visible.
     /// </summary>
     public void SetIconList(int[] _itemList,byte _type)
@@ -94,6 +94,7 @@ public class MGashapon_Result : MonoBehaviour {
         {
             for (int i = 0; i < mIconList1.Count; i++)
             {
+                mIconList1[i].enabled = _itemList[i] != 0;
                 if (_itemList[i] != 0)
                 {
                     TItemData.Self.ChangeIconAtals(mIconList1[i], _itemList[i]);
@@ -102,6 +103,7 @@ public class MGashapon_Result : MonoBehaviour {
         }
         else if (_type == 2)
         {
+            mIconList2.enabled = _itemList[0] != 0;
             if (_itemList[0] != 0)
             {
                 TItemData.Self.ChangeIconAtals(mIconList2, _itemList[0]);
