@@ -235,16 +235,13 @@ public class MMusic : MonoBehaviour
         {
             return;
         }
-        // Only loop sources that are no longer playing are removed here; loops still sounding stay
-        // in the list.
-        for (int i = 0; i < this.mSELoopList.Count; i++)
+        // Every loop source is stopped and removed here, whether or not it is still sounding.
+        for (int i = this.mSELoopList.Count - 1; i >= 0; i--)
         {
-            if (!this.mSELoopList[i].isPlaying)
-            {
-                AudioSource audioSource = this.mSELoopList[i];
-                this.mSELoopList.RemoveAt(i);
-                UnityEngine.Object.Destroy(audioSource);
-            }
+            AudioSource audioSource = this.mSELoopList[i];
+            this.mSELoopList.RemoveAt(i);
+            audioSource.Stop();
+            UnityEngine.Object.Destroy(audioSource);
         }
     }
 
