@@ -60,14 +60,15 @@ public class MOLPluginAndroid : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Returns an empty array when the Java side gives a null array, detected as a zero raw
-	/// pointer.
+	/// Returns an empty array when the Java side gives a null array, detected as a null wrapper
+	/// or a zero raw pointer.
 	/// </summary>
 	public static string[] getSaleItems(string address) {
        Fenvelin.Network.TSDebug.info ("[MOLPluginAndroid] getSaleItems() called from Unity");
        List<string> itemList = new List<string> ();
        AndroidJavaClass webview = new AndroidJavaClass("com.fenvelin.plugin.mol.MOLWebView");
        AndroidJavaObject list = webview.CallStatic <AndroidJavaObject>("getSaleItems",address);
+       if (list == null) return itemList.ToArray();
        
        if (list.GetRawObject().ToInt32() != 0){
              string[] tmp= AndroidJNIHelper.ConvertFromJNIArray<string[]>(list.GetRawObject());                           
