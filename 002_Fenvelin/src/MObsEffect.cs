@@ -71,9 +71,9 @@ public abstract class MObsEffectBasic : MonoBehaviour
     //增加效果時間
     public void AddDuration(float iAddTime)
     {
-        // For lives and gather, a repeat hit replaces the value instead of adding to it, because
+        // For coins, lives and gather, a repeat hit replaces the value instead of adding to it, because
         // the value is an amount rather than a time.
-        if (mType == eEffectType.LifeLess || mType == eEffectType.AddGather)
+        if (mType == eEffectType.LifeLess || mType == eEffectType.AddGather || mType == eEffectType.AddCoin || mType == eEffectType.LoseCoin)
         {
             mVaule = iAddTime;
         }
