@@ -73,6 +73,7 @@ public class MPVPList : MonoBehaviour
     
     private int mIndex = 0;
 	private bool bUpdate;
+	private int mGeneration = 0;
     private int mPicIndex = 0;
 	private bool bEnd;
 	private float mTimer;
@@ -156,11 +157,16 @@ public class MPVPList : MonoBehaviour
     
     public IEnumerator UpdateRank()
     {
+        int tmpGeneration = mGeneration;
         yield return true;
+        if (tmpGeneration != mGeneration)
+            yield break;
         // Only URLs longer than 16 characters are downloaded; shorter ones leave the default icon.
         if (mRankList[mIndex].mURL.Length > 16)
             yield return MGameSystem.Self.StartCoroutine(
-                GLoadBundle.DownLoadPic(mRankList[mIndex].mURL, FinishBundleData));
+                GLoadBundle.DownLoadPic(mRankList[mIndex].mURL, iTex => { if (tmpGeneration == mGeneration) FinishBundleData(iTex); }));
+        if (tmpGeneration != mGeneration)
+            yield break;
         CreateRank(); 
     }
 	
@@ -317,6 +323,8 @@ public class MPVPList : MonoBehaviour
 		yield return true;
 
 		//reset data
+		mGeneration++;
+		bUpdate = false;
 		mTimer = 0.0f;
 		mDataCount = 0;
 		mIndex = 0;
@@ -357,6 +365,8 @@ public class MPVPList : MonoBehaviour
         yield return true;
 
         //reset data
+        mGeneration++;
+        bUpdate = false;
         mTimer = 0.0f;
         mDataCount = 0;
         mIndex = 0;
