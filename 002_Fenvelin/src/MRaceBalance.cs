@@ -398,7 +398,8 @@ public class MRaceBalance : MonoBehaviour
 			
             case eBalanceState.Finish:
                 // Runs every frame once finished.
-                SetBtnEnabled(true);
+                if (!bClick)
+                    SetBtnEnabled(true);
                 break;
         }
 
@@ -552,6 +553,9 @@ public class MRaceBalance : MonoBehaviour
 	///RetryBtnClick
 	private void OnRetryBtnClick ( GameObject iObj )
 	{
+		if( bClick )
+			return;
+		
 		TPlayerData.Self.mRetryData.bRetry = true;
 		
 		// Below 3 losses on this mission, Retry leaves at once. From 3 on, the first press opens
