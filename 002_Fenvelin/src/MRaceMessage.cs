@@ -36,6 +36,7 @@ public class MRaceMessage : MonoBehaviour
     private int mIndex = 0;
     private int mPicIndex = 0;
     private bool bUpdate = false;
+    private int mRankVersion = 0;
 
     public List<Texture2D> mRankPicList = new List<Texture2D>();
 
@@ -447,6 +448,8 @@ public class MRaceMessage : MonoBehaviour
         mDataCount = 0;
         mIndex = 0;
         mPicIndex = 0;
+        mRankVersion++;
+        bUpdate = false;
 
         for (int c = 0; c < mRankPicList.Count; c++)
         {
@@ -488,14 +491,35 @@ public class MRaceMessage : MonoBehaviour
 
     public IEnumerator UpdateRank()
     {
+        int tVersion = mRankVersion;
         yield return true;
+
+        if (tVersion != mRankVersion)
+        {
+            yield break;
+        }
 
         // 下載排行榜圖片
         if (mRankList[mIndex].mURL.Length > 4)
         {
             // The avatar is appended to mRankPicList only when a URL is present, so that list is
             // shorter than mRankList; CreateRank uses its own mPicIndex to stay in step.
-            yield return MGameSystem.Self.StartCoroutine(GLoadBundle.DownLoadPic(mRankList[mIndex].mURL, FinishBundleData));
+            yield return MGameSystem.Self.StartCoroutine(GLoadBundle.DownLoadPic(mRankList[mIndex].mURL, t =>
+            {
+                if (tVersion == mRankVersion)
+                {
+                    FinishBundleData(t);
+                }
+                else if (t != null)
+                {
+                    Destroy(t);
+                }
+            }));
+        }
+
+        if (tVersion != mRankVersion)
+        {
+            yield break;
         }
 
         // Reached whether or not the download produced a texture.
