@@ -40,6 +40,7 @@ public class MRank : MonoBehaviour
 	private	float					mTimer = 0.0f;
 	private UserRank				mUserRank = new UserRank();
 	private	bool					bUpdateUserRank	= false;
+	private	int						mLoadGeneration = 0;
 	private	Material				mSocialMaterial = null;
 	static	Dictionary<string,int> hv;
 	// Use this for initialization
@@ -128,12 +129,21 @@ public class MRank : MonoBehaviour
 	/// </summary>
 	public IEnumerator UpdateRank()
 	{
+		int aGeneration = mLoadGeneration;
 		yield return true;
+		if(aGeneration != mLoadGeneration)
+		{
+			yield break;
+		}
 		if(mRankTenDataList[(int)mIndex].mURL.Length > 4)
 		{
 			
 			yield return MGameSystem.Self.StartCoroutine(GLoadBundle.DownLoadPic(mRankTenDataList[mIndex].mURL,
-			                                                                     new GLoadBundle.OnLoadTextureFinish(FinishBundleData)));
+			                                                                     new GLoadBundle.OnLoadTextureFinish(delegate(Texture2D iTex) { if(aGeneration == mLoadGeneration) FinishBundleData(iTex); })));
+		}
+		if(aGeneration != mLoadGeneration)
+		{
+			yield break;
 		}
 		CreateRank();
 	}
@@ -296,6 +306,8 @@ public class MRank : MonoBehaviour
 		mIndex												= 0;
 		mPicIndex											= 0;
 		bEnd												= false;
+		bUpdate												= false;
+		mLoadGeneration										= mLoadGeneration + 1;
 		mRankPicList.Clear();
 		mRankTenDataList.Clear();
 		
