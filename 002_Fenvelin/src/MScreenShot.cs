@@ -264,7 +264,7 @@ public class MScreenShot : MonoBehaviour
 
 		RenderTexture.active		= aRT;
 
-		aTex.ReadPixels (new Rect (0, aHeight/2 - aDeviation/2, aWidth, aHeight) , 0, 0, true);
+		aTex.ReadPixels (new Rect (0, aHeight/2 - aDeviation/2, aWidth, aHeight/2 - aDeviation) , 0, 0, true);
 		RenderTexture.active		= null;
 		MGameSystem.Self.m3DCamera.targetTexture = null;
 
