@@ -67,10 +67,9 @@ public class MShelter : MonoBehaviour
             mBar2.GetComponent<UISprite>().pivot = UIWidget.Pivot.Top;
             mBar2.transform.localScale = new Vector3(mAnchorScale.UISize.x, mDeviation, 1);
             mBar2.transform.localPosition = new Vector3(0, -mAnchorScale.UISize.y / 2.0f, 0);
-            // The y offset is scaled from the current y, so a camera starting at y = 0 keeps y = 0
-            // here.
-            m3DCameraRect.y += m3DCameraRect.y * (1 - mHScale);
+            // Places the shrunk viewport so (1 - mHScale)/2 of the screen stays free above it.
             m3DCameraRect.height *= mHScale;
+            m3DCameraRect.y = 1 - m3DCameraRect.height - (1 - mHScale) / 2.0f;
         }
         else if (mWScale != 0.0f)
         {
