@@ -89,6 +89,7 @@ public class MSpAni3d : MonoBehaviour {
 			// An id with no loaded atlas is ignored entirely.
 			if(TSpAni3dData.Self.mAtlasList.ContainsKey(_id)){
 				bTrigger = true;
+				mTimer = 0;
 				mVaule = _value;
 				mScreen.SetActive(true);
 					
