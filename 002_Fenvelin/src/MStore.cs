@@ -898,6 +898,7 @@ public class MStore : MonoBehaviour
                         }
                     }
                     this.SetShineItemBtn(num);
+                    num += this.mNowItemIndex;
                     CarMeshAvatatData carAvatarDataByIndex = TCarMeshAvatatData.Self.GetCarAvatarDataByIndex(num);
                     if (carAvatarDataByIndex == null)
                     {
