@@ -52,8 +52,9 @@ public class TDaily
     {
         if (Self == null) yield break;
         yield return true;
-        // Only the calendar object is destroyed here; the dialog object stays.
+        // Both the calendar object and the dialog object are destroyed here.
         GameObject.DestroyObject(Self.mUI.gameObject);
+        GameObject.DestroyObject(Self.mAsk.gameObject);
         Self = null;
     }
 }
