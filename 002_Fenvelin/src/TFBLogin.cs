@@ -186,6 +186,18 @@ public class TFBLogin
         if (error != null)
         {
             Debug.LogError(error);
+            if (mLoginType.Equals("auth"))
+            {
+                MGameSystem.Self.StartCoroutine(MGameSystem.Self.TitleToLogin());
+            }
+            else if (mLoginType.Equals("link"))
+            {
+                MGameSystem.Self.bLinkFail = true;
+            }
+            else
+            {
+                MGameSystem.Self.bLoginFail = true;
+            }
         }
         else
         {
