@@ -91,8 +91,8 @@ public class TGCMManage
 	///RegistSuccess
 	void RegistrationSucceededEvent( string registrationId )
 	{
-        // The ID is sent only when it differs from the saved one. The file is written before the
-        // upload, so a failed upload is not repeated for the same ID.
+        // The ID is sent only when it differs from the saved one. The file is written after a
+        // successful upload, so a failed upload is repeated on a later launch.
         if (TFileSaveLoad.FileLoad(cFileName) == registrationId)
         {
             TSDebug.info("RegID is Same");
@@ -101,13 +101,15 @@ public class TGCMManage
         
 
 		mRegID = registrationId;
-        TFileSaveLoad.FileSave(cFileName, registrationId);
 
 		// This class is not a MonoBehaviour, so the coroutine runs on MGameSystem.Self.
 		MGameSystem.Self.StartCoroutine(RegisterDeviceWithServer( (bool didSucceed, string error) =>
 		{
 			if( didSucceed )
+			{
+				TFileSaveLoad.FileSave(cFileName, registrationId);
 				TSDebug.info("Fenvelin Server registration successful");
+			}
 			else
 				TSDebug.info("Fenvelin Server registration failed: " + error);
 				
