@@ -105,14 +105,19 @@ public class MMainMission : MonoBehaviour {
             tObj.name = "Mission" + lIndex.ToString();
 
             // ID is 0-based; OnMissionBtnClick adds 1 to it.
-            tObj.AddComponent<MBasicData>().ID = lIndex;
+            MBasicData tData = tObj.GetComponent<MBasicData>();
+            if (tData == null)
+                tData = tObj.AddComponent<MBasicData>();
+            tData.ID = lIndex;
 
             // Chapter numbers are 1-based and must stay below 256 to fit the byte.
             byte tNowIndex = (byte)(lIndex + 1);
             int nextTaxFirstIndexIndex = TMissionData.Self.GetNowTaxFirstIndex(tNowIndex);
             MissionData lData = TMissionData.Self.SearchDataByIndex(nextTaxFirstIndexIndex);
 
-            UIButtonMessage onMissionBtn = tObj.AddComponent<UIButtonMessage>();
+            UIButtonMessage onMissionBtn = tObj.GetComponent<UIButtonMessage>();
+            if (onMissionBtn == null)
+                onMissionBtn = tObj.AddComponent<UIButtonMessage>();
             onMissionBtn.functionName = "OnMissionBtnClick";
             onMissionBtn.target = gameObject;
             onMissionBtn.trigger = UIButtonMessage.Trigger.OnClick;
