@@ -557,12 +557,16 @@ public class TPlayerData
 	public	void	CarSell(byte iCarID)
 	{
 		// Removes only the first car with this id; removing cars shifts indexes, so
-		// mBattleCarIndex can point at a different car afterwards.
+		// mBattleCarIndex is moved with them, or reset to the first car if the battle car is sold.
 		for(byte i =0;i < mCarList.Count;i++)
 		{
 			if(mCarList[i].Id == iCarID)
 			{
 				mCarList.RemoveAt(i);//车队移除
+				if(i < mBasciData.mBattleCarIndex)
+					mBasciData.mBattleCarIndex--;
+				else if(i == mBasciData.mBattleCarIndex)
+					mBasciData.mBattleCarIndex = 0;
 				break;
 			}
 		}
