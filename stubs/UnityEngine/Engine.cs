@@ -2,7 +2,7 @@
 // Application, Debug and Resources. Engine is the host's side: the start program runs frames
 // with Engine.Tick, feeds keys with PressKey and reads the scene for its dump and clicks.
 // Settings: FENVELIN_DATA is Application.persistentDataPath (default <temp>/fenvelin-data);
-// FENVELIN_RESOURCES is the Resources folder (default 002_Fenvelin/Resources found upward from
+// FENVELIN_RESOURCES is the Resources folder (default Fenvelin/Resources found upward from
 // the current folder). Resources.Load gives a TextAsset for <path>.txt/.xml/.bytes there, and
 // for anything else a blank template GameObject named after the last part of the path.
 using System;
@@ -513,8 +513,8 @@ public static class Resources {
 		if (root == null) {
 			root = Environment.GetEnvironmentVariable("FENVELIN_RESOURCES");
 			for (string dir = Environment.CurrentDirectory; string.IsNullOrEmpty(root) && dir != null; dir = Path.GetDirectoryName(dir)) {
-				if (Directory.Exists(Path.Combine(dir, "002_Fenvelin/Resources"))) {
-					root = Path.Combine(dir, "002_Fenvelin/Resources");
+				if (Directory.Exists(Path.Combine(dir, "Fenvelin/Resources"))) {
+					root = Path.Combine(dir, "Fenvelin/Resources");
 				}
 			}
 			root = root ?? "";
