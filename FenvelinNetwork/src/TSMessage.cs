@@ -118,7 +118,7 @@ public class TSMessage
 				return null;
 
 			//check server message size.
-			uint recordSize = parser.bytesToUInt32(data,4);
+			uint recordSize = parser.bytesToUInt32(data,OFFSET_SIZE);
 			TSDebug.LogVerbose("RecordSize:"+recordSize+",PacketSize:"+size);
 			// The size field is compared with the received length before decryption, so it
 			// describes the bytes as sent.
@@ -132,10 +132,10 @@ public class TSMessage
 			if (TSConfig.SECURITY) {
 				TSDebug.LogVerbose("Packets Decrypting...");
 				try {
-					byte[] toD = new byte[size - 12];
+					byte[] toD = new byte[size - OFFSET_ACTION];
 					Array.Copy (data, TSMessage.OFFSET_ACTION, toD, 0, toD.Length);
 					byte[] decMsg = new TSSecurity (TSConfig.KeyBytes, TSConfig.SaltBytes).Decrypt (toD);
-					byte[] firstData = new byte[12];
+					byte[] firstData = new byte[OFFSET_ACTION];
 					Array.Copy (data, 0, firstData, 0, firstData.Length);
 					Array.Resize (ref data, firstData.Length+decMsg.Length);
 					Array.Copy (firstData, 0, data, 0, firstData.Length);
@@ -150,10 +150,10 @@ public class TSMessage
 			}
 
 			//check payload checksum.
-			uint localCheckSum = parser.bytesToUInt32 (data, 8);
+			uint localCheckSum = parser.bytesToUInt32 (data, OFFSET_CHECKSUM);
 			uint serverCheckSum = 0;
-			for (uint i = 0; i < size - 12u; i++) {
-				serverCheckSum += data [12u + i];
+			for (uint i = 0; i < size - OFFSET_ACTION; i++) {
+				serverCheckSum += data [OFFSET_ACTION + i];
 			}
 			TSDebug.LogVerbose ("LocalCheckSum:" + localCheckSum + ",ServerCheckSum:" + serverCheckSum);
 			if (localCheckSum != serverCheckSum) {
@@ -306,7 +306,7 @@ public class TSMessage
 
 			//calculate and write checksum
 			UInt32 checkSum = 0;
-			for (int i = 0; i < packetLength - 12; i++) {
+			for (int i = 0; i < packetLength - OFFSET_ACTION; i++) {
 				checkSum += ret [OFFSET_ACTION + i];
 			}
 			byte[] checkSumByte = parser.uint32ToBytes (checkSum);
@@ -319,8 +319,8 @@ public class TSMessage
 			if (TSConfig.SECURITY) {
 				TSDebug.LogVerbose ("Packets Encrypting...");
 				try {
-					byte[] toD = new byte[packetLength - 12];
-					Array.Copy (ret, 12, toD, 0, (packetLength - 12));
+					byte[] toD = new byte[packetLength - OFFSET_ACTION];
+					Array.Copy (ret, OFFSET_ACTION, toD, 0, (packetLength - OFFSET_ACTION));
 					byte[] encMsg = new TSSecurity (TSConfig.KeyBytes, TSConfig.SaltBytes).Encrypt (toD);
 					// The first 12 header bytes are kept unencrypted so the receiver can read the
 					// frame before decrypting.
