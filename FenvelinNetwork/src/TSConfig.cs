@@ -310,8 +310,7 @@ namespace Fenvelin.Network
             try
             {
                 Version version = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
-                String strVersion = String.Format("{0}.{1}.{2}.{3}", version.Major, version.Minor, version.Build, version.Revision);
-                return strVersion;
+                return String.Format("{0}.{1}.{2}.{3}", version.Major, version.Minor, version.Build, version.Revision);
             }
             catch (System.Exception err)
             {

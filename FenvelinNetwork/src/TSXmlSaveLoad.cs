@@ -119,20 +119,17 @@ namespace Fenvelin.Network
 			// fetched while loading.
 			settings.DtdProcessing = DtdProcessing.Ignore;
 			settings.XmlResolver = null;
-			object res  = xml.Deserialize(XmlReader.Create(istr, settings));
-			return res;
+			return xml.Deserialize(XmlReader.Create(istr, settings));
 		}
 		private static string _Byte2String(byte[] b)
 		{
 			UTF8Encoding utf8  = new UTF8Encoding();
-			string r = utf8.GetString(b);
-			return r;
+			return utf8.GetString(b);
 		}
 		private static byte[] _String2Byte(string s)
 		{
 			UTF8Encoding utf8  = new UTF8Encoding();
-			byte[] r = utf8.GetBytes(s);
-			return r;
+			return utf8.GetBytes(s);
 		}
 		#endregion
 	}

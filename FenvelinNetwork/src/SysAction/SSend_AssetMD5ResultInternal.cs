@@ -18,8 +18,7 @@ namespace Fenvelin.Network.SysAction
 		/// </summary>
 		public override void run(TSClient session)
 		{
-			string @string = base.GetString(2);
-			TSPortal.AssetContent = @string;
+			TSPortal.AssetContent = base.GetString(2);
 			TSPortal.AssetMd5Received.Set();
 		}
 	}
