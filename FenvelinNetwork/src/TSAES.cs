@@ -83,7 +83,7 @@ namespace Fenvelin.Network
 				throw new ArgumentNullException(ResourceStrings.DecodeString(1003464047));
 			}
 			// Sized to the ciphertext length, which the plaintext never exceeds.
-			byte[] array = new byte[cipherBytes.Length];
+			byte[] plainBytes = new byte[cipherBytes.Length];
 			AesCryptoServiceProvider aesCryptoServiceProvider = new AesCryptoServiceProvider();
 			try
 			{
@@ -96,11 +96,11 @@ namespace Fenvelin.Network
 					{
 						int total = 0;
 						int read;
-						while ((read = cryptoStream.Read(array, total, array.Length - total)) > 0)
+						while ((read = cryptoStream.Read(plainBytes, total, plainBytes.Length - total)) > 0)
 						{
 							total += read;
 						}
-						Array.Resize(ref array, total);
+						Array.Resize(ref plainBytes, total);
 					}
 				}
 			}
@@ -108,7 +108,7 @@ namespace Fenvelin.Network
 			{
 				((IDisposable)aesCryptoServiceProvider).Dispose();
 			}
-			return array;
+			return plainBytes;
 		}
 
 		private byte[] m_key;

@@ -110,7 +110,7 @@ namespace Fenvelin.Network
 			this.SendAction(new ActionMessage(0, 0, ResourceStrings.DecodeString(1003463475)));
 		}
 
-		public void SendAction(TSActionBase asba)
+		public void SendAction(TSActionBase action)
 		{
 			// Checked once without the lock for an early return, and again inside the lock because
 			// the socket may drop in between.
@@ -119,7 +119,7 @@ namespace Fenvelin.Network
 				TSDebug.warning(ResourceStrings.DecodeString(1003463863));
 				return;
 			}
-			if (asba == null)
+			if (action == null)
 			{
 				TSDebug.err(ResourceStrings.DecodeString(1003463925));
 				return;
@@ -130,17 +130,17 @@ namespace Fenvelin.Network
 			{
 				if (this.isConnected())
 				{
-					Type type = asba.GetType();
+					Type type = action.GetType();
 					// The message to send is taken from a non-public instance method of the
 					// action, found by reflection.
 					MethodInfo method = type.GetMethod(ResourceStrings.DecodeString(1003463725), BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.InvokeMethod);
-					TSMessage msg = (TSMessage)method.Invoke(asba, null);
-					byte[] array = TSMessage.encode(msg);
-					if (array != null)
+					TSMessage msg = (TSMessage)method.Invoke(action, null);
+					byte[] frame = TSMessage.encode(msg);
+					if (frame != null)
 					{
-						this.m_ses.send(array);
-						TSDebug.LogNotice(ResourceStrings.DecodeString(1003463742) + asba.GetType().Name + ResourceStrings.DecodeString(1003464450) + asba.GetAction() + ResourceStrings.DecodeString(1003463683));
-						TSMessage.HexDump(array, array.Length);
+						this.m_ses.send(frame);
+						TSDebug.LogNotice(ResourceStrings.DecodeString(1003463742) + action.GetType().Name + ResourceStrings.DecodeString(1003464450) + action.GetAction() + ResourceStrings.DecodeString(1003463683));
+						TSMessage.HexDump(frame, frame.Length);
 						// Each successful send keeps the lock for another 100 ms, so consecutive
 						// sends are at least that far apart.
 						Thread.Sleep(100);

@@ -204,12 +204,12 @@ namespace Fenvelin.Network
         {
             if (IsConnected())
             {
-                TSMessage agent = this.m_TSClient.GetMessage();
-                while (agent != null)
+                TSMessage message = this.m_TSClient.GetMessage();
+                while (message != null)
                 {
-                    TSDebug.LogNotice("Recive: 消息码(" + m_MessageNetWork.GetMessageClassName(agent.GetAction()) + "," + agent.GetAction() + ")");
-                    m_MessageNetWork.ProcessMessage(agent, this.m_TSClient);
-                    agent = this.m_TSClient.GetMessage();
+                    TSDebug.LogNotice("Recive: 消息码(" + m_MessageNetWork.GetMessageClassName(message.GetAction()) + "," + message.GetAction() + ")");
+                    m_MessageNetWork.ProcessMessage(message, this.m_TSClient);
+                    message = this.m_TSClient.GetMessage();
                 }
             }
             else

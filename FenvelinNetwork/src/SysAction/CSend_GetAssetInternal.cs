@@ -21,17 +21,17 @@ namespace Fenvelin.Network.SysAction
 		/// </summary>
 		public override void run(TSClient session)
 		{
-			string @string = base.GetString(0);
-			string string2 = base.GetString(1);
+			string assetPackage = base.GetString(0);
+			string assetName = base.GetString(1);
 			try
 			{
 				string baseDir = TSConfig.SERVERROOT + ResourceStrings.DecodeString(1003463592);
-				string path = baseDir + @string + ResourceStrings.DecodeString(1003463615) + string2 + ResourceStrings.DecodeString(1003463607);
+				string path = baseDir + assetPackage + ResourceStrings.DecodeString(1003463615) + assetName + ResourceStrings.DecodeString(1003463607);
 				// Throws before any read when the resolved path leaves baseDir, and the catch then
 				// replies with result 0.
 				CSend_GetAssetInternal.EnsureUnder(baseDir, path);
-				byte[] array = File.ReadAllBytes(path);
-				session.SendAction(new SSend_AssetInternal(@string, string2, array, 1));
+				byte[] assetBytes = File.ReadAllBytes(path);
+				session.SendAction(new SSend_AssetInternal(assetPackage, assetName, assetBytes, 1));
 			}
 			catch (Exception ex)
 			{
@@ -39,7 +39,7 @@ namespace Fenvelin.Network.SysAction
 				TSDebug.err(ex.StackTrace);
 				// On any failure the reply carries one zero byte and result 0, so the client is
 				// still answered.
-				session.SendAction(new SSend_AssetInternal(@string, string2, new byte[1], 0));
+				session.SendAction(new SSend_AssetInternal(assetPackage, assetName, new byte[1], 0));
 			}
 		}
 

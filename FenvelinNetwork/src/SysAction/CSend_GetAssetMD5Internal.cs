@@ -21,24 +21,24 @@ namespace Fenvelin.Network.SysAction
 		/// </summary>
 		public override void run(TSClient session)
 		{
-			string @string = base.GetString(0);
-			string string2 = base.GetString(1);
+			string packageName = base.GetString(0);
+			string assetName = base.GetString(1);
 			try
 			{
 				string baseDir = TSConfig.SERVERROOT + ResourceStrings.DecodeString(1003463592);
-				string path = baseDir + @string + ResourceStrings.DecodeString(1003463615) + string2 + ResourceStrings.DecodeString(1003463653);
+				string path = baseDir + packageName + ResourceStrings.DecodeString(1003463615) + assetName + ResourceStrings.DecodeString(1003463653);
 				// A path that resolves outside baseDir throws here and ends in the catch, as in
 				// the asset request.
 				CSend_GetAssetMD5Internal.EnsureUnder(baseDir, path);
-				string text = File.ReadAllText(path).Trim();
-				session.SendAction(new SSend_AssetMD5ResultInternal(@string, string2, text));
+				string md5 = File.ReadAllText(path).Trim();
+				session.SendAction(new SSend_AssetMD5ResultInternal(packageName, assetName, md5));
 			}
 			catch (Exception)
 			{
-				TSDebug.warning(ResourceStrings.DecodeString(1003463672) + @string + ResourceStrings.DecodeString(1003463461) + string2);
+				TSDebug.warning(ResourceStrings.DecodeString(1003463672) + packageName + ResourceStrings.DecodeString(1003463461) + assetName);
 				// Any failure, including a missing file, replies with an empty string rather than
 				// sending nothing.
-				session.SendAction(new SSend_AssetMD5ResultInternal(@string, string2, string.Empty));
+				session.SendAction(new SSend_AssetMD5ResultInternal(packageName, assetName, string.Empty));
 			}
 		}
 

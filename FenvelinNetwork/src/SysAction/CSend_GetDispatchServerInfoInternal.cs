@@ -18,15 +18,15 @@ namespace Fenvelin.Network.SysAction
 		/// </summary>
 		public override void run(TSClient session)
 		{
-			string @string = base.GetString(0);
-			string string2 = base.GetString(1);
-			DispatchServer dispatchServerInfo = TSConfig.GetDispatchServerInfo(@string, string2);
+			string gameName = base.GetString(0);
+			string coreName = base.GetString(1);
+			DispatchServer dispatchServerInfo = TSConfig.GetDispatchServerInfo(gameName, coreName);
 			if (dispatchServerInfo != null)
 			{
-				session.SendAction(new SSend_DispatchServerResultInternal(1, @string, string2, dispatchServerInfo.IP, dispatchServerInfo.Port, dispatchServerInfo.AssetsUrl));
+				session.SendAction(new SSend_DispatchServerResultInternal(1, gameName, coreName, dispatchServerInfo.IP, dispatchServerInfo.Port, dispatchServerInfo.AssetsUrl));
 				return;
 			}
-			session.SendAction(new SSend_DispatchServerResultInternal(0, @string, string2, ResourceStrings.DecodeString(1003463485), 0, ResourceStrings.DecodeString(1003463475)));
+			session.SendAction(new SSend_DispatchServerResultInternal(0, gameName, coreName, ResourceStrings.DecodeString(1003463485), 0, ResourceStrings.DecodeString(1003463475)));
 		}
 	}
 }

@@ -22,15 +22,15 @@ namespace Fenvelin.Network.SysAction
 		{
 			TSDebug.LogNotice(ResourceStrings.DecodeString(1003463435) + base.GetString(0));
 			string baseDir = TSConfig.SERVERROOT + ResourceStrings.DecodeString(1003463535);
-			string text = baseDir + base.GetString(0);
-			CSend_GetRemoteXml.EnsureUnder(baseDir, text);
-			StreamReader streamReader = new StreamReader(text);
-			string text2 = streamReader.ReadToEnd();
+			string path = baseDir + base.GetString(0);
+			CSend_GetRemoteXml.EnsureUnder(baseDir, path);
+			StreamReader streamReader = new StreamReader(path);
+			string xmlData = streamReader.ReadToEnd();
 			// The length sent is taken after this replacement, and the client checks the received
 			// text against that length.
-			text2 = text2.Replace(ResourceStrings.DecodeString(1003463523), ResourceStrings.DecodeString(1003463547));
+			xmlData = xmlData.Replace(ResourceStrings.DecodeString(1003463523), ResourceStrings.DecodeString(1003463547));
 			streamReader.Close();
-			session.SendAction(new SSend_GetRemoteXmlResult(base.GetString(0), text2, text2.Length));
+			session.SendAction(new SSend_GetRemoteXmlResult(base.GetString(0), xmlData, xmlData.Length));
 		}
 
 		private static void EnsureUnder(string baseDir, string path)

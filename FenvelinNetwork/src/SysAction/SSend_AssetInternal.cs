@@ -26,26 +26,26 @@ namespace Fenvelin.Network.SysAction
 
 		public override void run(TSClient session)
 		{
-			string @string = base.GetString(0);
-			string string2 = base.GetString(1);
-			TSDebug.info(ResourceStrings.DecodeString(1003463502) + @string + ResourceStrings.DecodeString(1003463343) + string2 + ResourceStrings.DecodeString(1003463328));
+			string assetPackage = base.GetString(0);
+			string assetName = base.GetString(1);
+			TSDebug.info(ResourceStrings.DecodeString(1003463502) + assetPackage + ResourceStrings.DecodeString(1003463343) + assetName + ResourceStrings.DecodeString(1003463328));
 			// Only result 1 writes a file. The target depends on the asset name alone; the package
 			// is only logged.
 			if (base.GetInt(0) == 1)
 			{
 				try
 				{
-					byte[] array = new byte[base.GetByteCount()];
+					byte[] assetBytes = new byte[base.GetByteCount()];
 					for (int i = 0; i < base.GetByteCount(); i++)
 					{
-						array[i] = base.GetByte(i);
+						assetBytes[i] = base.GetByte(i);
 					}
 					string baseDir = TSPortal.UpdateTargetPath + ResourceStrings.DecodeString(1003463615);
-					string path = baseDir + string2 + ResourceStrings.DecodeString(1003463607);
+					string path = baseDir + assetName + ResourceStrings.DecodeString(1003463607);
 					// A name that resolves outside the update folder throws and is logged, and
 					// nothing is written.
 					SSend_AssetInternal.EnsureUnder(baseDir, path);
-					File.WriteAllBytes(path, array);
+					File.WriteAllBytes(path, assetBytes);
 					TSDebug.LogNotice(ResourceStrings.DecodeString(1003463352));
 				}
 				catch (Exception ex)

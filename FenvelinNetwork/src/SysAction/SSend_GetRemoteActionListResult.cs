@@ -17,7 +17,7 @@ namespace Fenvelin.Network.SysAction
 			Dictionary<string, ushort> actionMap = XmlConfigReader.ReadActionIds(actionXmlPathName);
 			TSTools.ForEach<KeyValuePair<string, ushort>>(actionMap, delegate(KeyValuePair<string, ushort> action)
 			{
-				base.AddInt((int)action.Value);
+				base.AddInt(action.Value);
 				base.AddString(action.Key);
 			});
 		}
@@ -25,11 +25,11 @@ namespace Fenvelin.Network.SysAction
 		public override void run(TSClient session)
 		{
 			int intCount = base.GetIntCount();
-			int num = 0;
-			while (num < intCount)
+			int i = 0;
+			while (i < intCount)
 			{
-				TSPortal.PortalInfo.remoteActions.Add(base.GetString(num), (ushort)base.GetInt(num));
-				num++;
+				TSPortal.PortalInfo.remoteActions.Add(base.GetString(i), (ushort)base.GetInt(i));
+				i++;
 			}
 			TSPortal.RemoteActionsReceived.Set();
 		}
