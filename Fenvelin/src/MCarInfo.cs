@@ -98,8 +98,8 @@ public class MCarInfo : MonoBehaviour {
 
         if (aLevel != null && aNextLevel != null && aData.EXP < aNextLevel.TotalExp - aLevel.TotalExp)
 		{
-            percent = (float)aData.EXP / (aNextLevel.TotalExp - aLevel.TotalExp);
-            progress = (float)aData.EXP / (aNextLevel.TotalExp - aLevel.TotalExp);
+            percent = aData.EXP / (aNextLevel.TotalExp - aLevel.TotalExp);
+            progress = aData.EXP / (aNextLevel.TotalExp - aLevel.TotalExp);
 		}
 		else
 		{

@@ -233,7 +233,7 @@ public class MMail : MonoBehaviour
 				tBtnMessage.gameObject.SetActive(true);				
 				// On the challenge tab Result holds the game result; on the gift tab it holds the
 				// mail type. OnMailBtnClick reads it by tab.
-				tData.Result	= (byte)tMailDataList[i].mGameResult;
+				tData.Result	= tMailDataList[i].mGameResult;
 				tData.Index		= i;
 				tBackGround.spriteName = "btn_check";
 				tIcon.spriteName		= "user_pic_vs";

@@ -210,7 +210,7 @@ public class MNoviceTuitional : MonoBehaviour
         mBtnConfirm.target = base.gameObject;
         mBtnConfirm.trigger = UIButtonMessage.Trigger.OnClick;
 
-        ((Component)mBtnConfirm).gameObject.SetChildSrpiteAtlas("Background", mAtlas);
+        mBtnConfirm.gameObject.SetChildSrpiteAtlas("Background", mAtlas);
 
         //取消按鈕
         mBtnCancel = base.gameObject.GetChildGameObject("MessagePage/Btn_Cancel").AddComponent<UIButtonMessage>();
@@ -218,7 +218,7 @@ public class MNoviceTuitional : MonoBehaviour
         mBtnCancel.target = base.gameObject;
         mBtnCancel.trigger = UIButtonMessage.Trigger.OnClick;
 
-        ((Component)mBtnCancel).gameObject.SetChildSrpiteAtlas("Background", mAtlas);
+        mBtnCancel.gameObject.SetChildSrpiteAtlas("Background", mAtlas);
 
         //跳過按鈕
         mBtnSkip = base.gameObject.GetChildGameObject("MessagePage/Btn_Skip").AddComponent<UIButtonMessage>();
@@ -226,7 +226,7 @@ public class MNoviceTuitional : MonoBehaviour
         mBtnSkip.target = base.gameObject;
         mBtnSkip.trigger = UIButtonMessage.Trigger.OnClick;
 
-        ((Component)mBtnSkip).gameObject.SetChildSrpiteAtlas("Background", mAtlas);
+        mBtnSkip.gameObject.SetChildSrpiteAtlas("Background", mAtlas);
 
         //繼續按鈕
         mBtnNextPage = base.gameObject.GetChildGameObject("MessagePage/Btn_NextPage").AddComponent<UIButtonMessage>();
@@ -251,7 +251,7 @@ public class MNoviceTuitional : MonoBehaviour
 
         // A status of 1 resumes at step 2 and shows the skip button at once; any other status
         // starts from the step 1 introduction.
-        if (TPlayerData.Self.mBasciData.mNoviceStatus == 1)
+        if (TPlayerData.Self.mBasciData.mNoviceStatus == (byte)eNoviceStep.SHOW)
         {
             mNowStep = 2;
             mSkipObj.SetActive(true);
@@ -494,16 +494,16 @@ public class MNoviceTuitional : MonoBehaviour
             // turning pages in the meantime.
             ChangeSkipEmotion();
             ChangeSkipText();
-            ((Component)mBtnConfirm).gameObject.SetActive(true);
-            ((Component)mBtnCancel).gameObject.SetActive(true);
-            ((Component)mBtnNextPage).gameObject.SetActive(false);
+            mBtnConfirm.gameObject.SetActive(true);
+            mBtnCancel.gameObject.SetActive(true);
+            mBtnNextPage.gameObject.SetActive(false);
             mNoviceState = eNoviceState.Skip;
         }
         //窗外確認按鈕
         else if (iObj.name == "Btn_Confirm")
         {
             //Server跳過新手教學
-            TClientSendCommand.Self.Send_NoviceStatus((byte)2);
+            TClientSendCommand.Self.Send_NoviceStatus(2);
 
             // The fade-out here pairs with the fade-in that Free starts once the tutorial objects
             // are destroyed.
@@ -525,9 +525,9 @@ public class MNoviceTuitional : MonoBehaviour
         //窗外取消按鈕
         else if (iObj.name == "Btn_Cancel")
         {
-            ((Component)mBtnConfirm).gameObject.SetActive(false);
-            ((Component)mBtnCancel).gameObject.SetActive(false);
-            ((Component)mBtnNextPage).gameObject.SetActive(true);
+            mBtnConfirm.gameObject.SetActive(false);
+            mBtnCancel.gameObject.SetActive(false);
+            mBtnNextPage.gameObject.SetActive(true);
             // Cancel brings back the text and face of the current step and page, and keeps all
             // progress.
             ChangeText(mNowStep, mNowPage);
@@ -551,7 +551,7 @@ public class MNoviceTuitional : MonoBehaviour
                     // instead.
                     if (mNowStep == 11)
                     {
-                        ((Component)mOperate).gameObject.SetActive(true);
+                        mOperate.gameObject.SetActive(true);
                         mMessagePageObj.SetActive(false);
                     }
                     else
@@ -563,7 +563,7 @@ public class MNoviceTuitional : MonoBehaviour
                     // The picture index is reset to 1 before the lookups, because they index by
                     // picture number minus 1.
                     mNowPic = 1;
-                    ((Component)mBtnSkip).gameObject.SetActive(true);
+                    mBtnSkip.gameObject.SetActive(true);
                     ChangeText(mNowStep, mNowPage);
                     ChangeEmotion(mNowStep);
                     BlackArea(TNoviceTuitionaData.Self.GetPointOne(mNowStep, mNowPic), TNoviceTuitionaData.Self.GetPointTwo(mNowStep, mNowPic));
@@ -577,7 +577,7 @@ public class MNoviceTuitional : MonoBehaviour
                     {
                         bSendEndAction = true;
                         //Server完成新手教學
-                        TClientSendCommand.Self.Send_NoviceStatus((byte)3);
+                        TClientSendCommand.Self.Send_NoviceStatus(3);
 
                         TFadeBlack.Self.mUI.StartFadeOut();
                         TDaily.Self.mUI.SetActive(true);
@@ -604,7 +604,7 @@ public class MNoviceTuitional : MonoBehaviour
         }
         else if (iObj.name == "Operate")
         {
-            ((Component)mOperate).gameObject.SetActive(false);
+            mOperate.gameObject.SetActive(false);
             mMessagePageObj.SetActive(true);
             TNoviceTuitional.Self.SetActive(false);
             // Operate starts the race's ready action after the tutorial UI is hidden.

@@ -560,7 +560,7 @@ public class MRaceMessage : MonoBehaviour
 
         tTmp.GetChildGameObject("Label_RankName").GetComponent<UILabel>().text = mRankList[mIndex].mName;
         tTmp.GetChildGameObject("Label_RankLV").GetComponent<UILabel>().text = "No. " + mRankList[mIndex].mRankLv;
-        tTmp.GetChildGameObject("Label_RankTime").GetComponent<UILabel>().text = GetTimeFormat((float)mRankList[mIndex].mPlayerBestTime);
+        tTmp.GetChildGameObject("Label_RankTime").GetComponent<UILabel>().text = GetTimeFormat(mRankList[mIndex].mPlayerBestTime);
 
         tTmp.SetActive(true);
 
@@ -625,8 +625,7 @@ public class MRaceMessage : MonoBehaviour
             tMi = "" + tMiTime;
         }
 
-        string tReturn = tM + ":" + tS + ":" + tMi;
-        return tReturn;
+        return tM + ":" + tS + ":" + tMi;
     }
 
     private void FinishUserBundle(Texture2D iBundleTexture)
@@ -673,12 +672,12 @@ public class MRaceMessage : MonoBehaviour
     {
         mMeItem.GetChildGameObject("Label_RankName").GetComponent<UILabel>().text = TPlayerData.Self.mBasciData.mPlayerName;
         mMeItem.GetChildGameObject("Label_RankLV").GetComponent<UILabel>().text = "No. " + mUserRank.mRankLv.ToString();
-        mMeItem.GetChildGameObject("Label_RankTime").GetComponent<UILabel>().text = GetTimeFormat((float)mUserRank.mPlayerBestTime);
+        mMeItem.GetChildGameObject("Label_RankTime").GetComponent<UILabel>().text = GetTimeFormat(mUserRank.mPlayerBestTime);
         mMeItem.SetActive(true);
 
         mOtherOneItem.GetChildGameObject("Label_RankName").GetComponent<UILabel>().text = mOtherOneRank.mName;
         mOtherOneItem.GetChildGameObject("Label_RankLV").GetComponent<UILabel>().text = "No. " + mOtherOneRank.mRankLv.ToString();
-        mOtherOneItem.GetChildGameObject("Label_RankTime").GetComponent<UILabel>().text = GetTimeFormat((float)mOtherOneRank.mPlayerBestTime);
+        mOtherOneItem.GetChildGameObject("Label_RankTime").GetComponent<UILabel>().text = GetTimeFormat(mOtherOneRank.mPlayerBestTime);
         mOtherOneItem.SetActive(true);
 
         // Load 頭像

@@ -55,8 +55,8 @@ public class MRank : MonoBehaviour
 		mBackBtn.trigger = UIButtonMessage.Trigger.OnClick;
 
 		mActivityObj					= Extension.GetChildGameObject(gameObject, "Btn_Activity");
-		mInsRankTenObj 					= Extension.GetChildGameObject(gameObject, "Drag/Tmp") as GameObject;
-		mRankTenParentObj 				= Extension.GetChildGameObject(gameObject, "Drag") as GameObject;
+		mInsRankTenObj 					= Extension.GetChildGameObject(gameObject, "Drag/Tmp");
+		mRankTenParentObj 				= Extension.GetChildGameObject(gameObject, "Drag");
 		mLabelPlayerName				= Extension.GetChildGameObject(gameObject,"PlayerRank/Label_PlayerName");
 		mLabelPlayerRank				= Extension.GetChildGameObject(gameObject,"PlayerRank/Label_PlayerRank");
 		mLabelPlayerTime				= Extension.GetChildGameObject(gameObject,"PlayerRank/Label_PlayerTime");
@@ -135,7 +135,7 @@ public class MRank : MonoBehaviour
 		{
 			yield break;
 		}
-		if(mRankTenDataList[(int)mIndex].mURL.Length > 4)
+		if(mRankTenDataList[mIndex].mURL.Length > 4)
 		{
 			
 			yield return MGameSystem.Self.StartCoroutine(GLoadBundle.DownLoadPic(mRankTenDataList[mIndex].mURL,
@@ -276,8 +276,7 @@ public class MRank : MonoBehaviour
 			aRealSecSec = aRealSec.ToString();
 		}
 
-		string aStrReturn	= aStrMin + ":" + aStrSec + ":" + aRealSecSec;
-		return aStrReturn;
+		return aStrMin + ":" + aStrSec + ":" + aRealSecSec;
 	}
 	void OnBtnClick(GameObject iObj)
 	{

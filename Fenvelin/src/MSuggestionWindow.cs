@@ -363,7 +363,7 @@ public class MSuggestionWindow : MonoBehaviour
         mLeftBtn.functionName = eSuggestionFunction.Cancle.ToString();
         // Index 6 is a cancel sprite and index 3 is a buy sprite. The indices are written out
         // instead of being taken from the function enum.
-        mLeftBtn.gameObject.GetChildGameObject("Background").GetComponent<UISprite>().spriteName = cBtnSpriteName[(int)6];
+        mLeftBtn.gameObject.GetChildGameObject("Background").GetComponent<UISprite>().spriteName = cBtnSpriteName[6];
 
         //// 設定 Right 按鈕
         mRightBtn.gameObject.SetActive(true);
@@ -398,7 +398,7 @@ public class MSuggestionWindow : MonoBehaviour
         //// 設定 Center 按鈕
         mCenterBtn.gameObject.SetActive(true);
         mCenterBtn.functionName = eSuggestionFunction.Cancle.ToString();
-        mCenterBtn.gameObject.GetChildGameObject("Background").GetComponent<UISprite>().spriteName = cBtnSpriteName[(int)17];
+        mCenterBtn.gameObject.GetChildGameObject("Background").GetComponent<UISprite>().spriteName = cBtnSpriteName[17];
     }
 
 
@@ -508,7 +508,7 @@ public class MSuggestionWindow : MonoBehaviour
         //// 設定 Center 按鈕
         mCenterBtn.gameObject.SetActive(true);
         mCenterBtn.functionName = eSuggestionFunction.Cancle.ToString();
-        mCenterBtn.gameObject.GetChildGameObject("Background").GetComponent<UISprite>().spriteName = cBtnSpriteName[(int)17];
+        mCenterBtn.gameObject.GetChildGameObject("Background").GetComponent<UISprite>().spriteName = cBtnSpriteName[17];
     }
 
     public void OpenSkipTip()
@@ -532,7 +532,7 @@ public class MSuggestionWindow : MonoBehaviour
         //// 設定 Center 按鈕
         mCenterBtn.gameObject.SetActive(true);
         mCenterBtn.functionName = eSuggestionFunction.Cancle.ToString();
-        mCenterBtn.gameObject.GetChildGameObject("Background").GetComponent<UISprite>().spriteName = cBtnSpriteName[(int)17];
+        mCenterBtn.gameObject.GetChildGameObject("Background").GetComponent<UISprite>().spriteName = cBtnSpriteName[17];
     }
 
     /// <summary>
@@ -593,7 +593,7 @@ public class MSuggestionWindow : MonoBehaviour
         // 設定 Right 按鈕
         mRightBtn.gameObject.SetActive(true);
         mRightBtn.functionName = eSuggestionFunction.RaceShopItemBuy.ToString();
-        mRightBtn.gameObject.GetChildGameObject("Background").GetComponent<UISprite>().spriteName = cBtnSpriteName[(int)16];
+        mRightBtn.gameObject.GetChildGameObject("Background").GetComponent<UISprite>().spriteName = cBtnSpriteName[16];
     }
 
     /// <summary>

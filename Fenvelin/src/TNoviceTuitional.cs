@@ -61,7 +61,7 @@ public class TNoviceTuitional
     /// </summary>
     public void SetActive(bool iActive)
     {
-        ((Component)mUI).gameObject.SetActive(iActive);
+        mUI.gameObject.SetActive(iActive);
     }
 
     /// <summary>
@@ -77,7 +77,7 @@ public class TNoviceTuitional
         yield return true;
 
         UnityEngine.Object.DestroyObject(Self.mNoviceObj);
-        UnityEngine.Object.DestroyObject(((Component)Self.mUI).gameObject);
+        UnityEngine.Object.DestroyObject(Self.mUI.gameObject);
         // Clearing Self lets a later Init build a new tutorial.
         Self = null;
 

@@ -16,10 +16,10 @@ namespace Fenvelin.Network.FunkyRacer
 			// Every received byte is copied in order. The count is cast to byte, so at most 255
 			// marks are kept.
 			byte uiByteCount = (byte) GetByteCount();
-			byte[] iMarkAy = new byte[(int) uiByteCount];
+			byte[] iMarkAy = new byte[uiByteCount];
 			for ( byte i = 0; i < uiByteCount; ++i )
 			{
-				iMarkAy[i] = GetByte( (int)i );
+				iMarkAy[i] = GetByte( i );
 			}
 			
 			global::TPlayerData.Self.SetAchievementData( iMarkAy );

@@ -17,7 +17,7 @@ namespace Fenvelin.Network.FunkyRacer
 		{
 			TSDebug.info("[SSendBagData] Run" );
 			
-			int iAryLength = (int)GetByte(1);
+			int iAryLength = GetByte(1);
 			int[] iItemIDAy = new int[iAryLength];
 			for(int i=0;i<iAryLength;i++)
 			{
