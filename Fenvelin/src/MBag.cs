@@ -218,14 +218,14 @@ public class MBag : MonoBehaviour
         {
             // Button objects must be named Btn_C0..Btn_C5 under Bag; the loop index becomes the
             // tab ID.
-            UIButtonMessage iTempBasicData = gameObject.GetChildGameObject("Bag/Btn_C" + i.ToString()).AddComponent<UIButtonMessage>() as UIButtonMessage;
-            iTempBasicData.functionName = "OnTabBtnClick";
-            iTempBasicData.target = this.gameObject;
-            iTempBasicData.trigger = UIButtonMessage.Trigger.OnClick;
+            UIButtonMessage aBtn = gameObject.GetChildGameObject("Bag/Btn_C" + i.ToString()).AddComponent<UIButtonMessage>();
+            aBtn.functionName = "OnTabBtnClick";
+            aBtn.target = this.gameObject;
+            aBtn.trigger = UIButtonMessage.Trigger.OnClick;
 
-            MBasicData iT = (iTempBasicData.gameObject.AddComponent<MBasicData>()) as MBasicData;
-            iT.ID = i;
-            mTabBtns[i] = iTempBasicData;
+            MBasicData aBasicData = aBtn.gameObject.AddComponent<MBasicData>();
+            aBasicData.ID = i;
+            mTabBtns[i] = aBtn;
         }
 
         mBackBtn = gameObject.GetChildGameObject("Btn_Back").AddComponent<UIButtonMessage>();
@@ -262,7 +262,7 @@ public class MBag : MonoBehaviour
         mSetRaceBtn.trigger = UIButtonMessage.Trigger.OnClick;
         mSetRaceBtn.target = this.gameObject;
 
-        mBtn_Shot = gameObject.GetChildGameObject("Btn_Shot").AddComponent<UIButtonMessage>() as UIButtonMessage;
+        mBtn_Shot = gameObject.GetChildGameObject("Btn_Shot").AddComponent<UIButtonMessage>();
         mBtn_Shot.functionName = "OnShotBtnClick";
         mBtn_Shot.trigger = UIButtonMessage.Trigger.OnClick;
         mBtn_Shot.target = this.gameObject;
@@ -275,26 +275,26 @@ public class MBag : MonoBehaviour
         mItemBtns = new UIButtonMessage[cItemCount];
         for (int i = 0; i < cItemCount; i++)
         {
-            UIButtonMessage iTempBasicData = gameObject.GetChildGameObject("Bag/Item" + (i + 1).ToString()).AddComponent<UIButtonMessage>() as UIButtonMessage;
-            iTempBasicData.functionName = "OnItemBtnClick";
-            iTempBasicData.target = this.gameObject;
-            iTempBasicData.trigger = UIButtonMessage.Trigger.OnClick;
+            UIButtonMessage aBtn = gameObject.GetChildGameObject("Bag/Item" + (i + 1).ToString()).AddComponent<UIButtonMessage>();
+            aBtn.functionName = "OnItemBtnClick";
+            aBtn.target = this.gameObject;
+            aBtn.trigger = UIButtonMessage.Trigger.OnClick;
 
-            MBasicData iT = (iTempBasicData.gameObject.AddComponent<MBasicData>()) as MBasicData;
-            mItemBtns[i] = iTempBasicData;
+            aBtn.gameObject.AddComponent<MBasicData>();
+            mItemBtns[i] = aBtn;
         }
 
         // 可裝備
         mEquipBtns = new UIButtonMessage[cEquipCount];
         for (int i = 0; i < cEquipCount; i++)
         {
-            UIButtonMessage iTempBasicData = gameObject.GetChildGameObject("Equip/Equip" + (i + 1).ToString()).AddComponent<UIButtonMessage>() as UIButtonMessage;
-            iTempBasicData.functionName = "OnEquipBtnClick";
-            iTempBasicData.target = this.gameObject;
-            iTempBasicData.trigger = UIButtonMessage.Trigger.OnClick;
+            UIButtonMessage aBtn = gameObject.GetChildGameObject("Equip/Equip" + (i + 1).ToString()).AddComponent<UIButtonMessage>();
+            aBtn.functionName = "OnEquipBtnClick";
+            aBtn.target = this.gameObject;
+            aBtn.trigger = UIButtonMessage.Trigger.OnClick;
 
-            MBasicData iT = (iTempBasicData.gameObject.AddComponent<MBasicData>()) as MBasicData;
-            mEquipBtns[i] = iTempBasicData;
+            aBtn.gameObject.AddComponent<MBasicData>();
+            mEquipBtns[i] = aBtn;
         }
 
         // 換車提示
@@ -458,7 +458,7 @@ public class MBag : MonoBehaviour
             }
             else
             {
-                iTempBasicData.Index = (int)mOrderItemIndexAy[mNowItemIndex + i];
+                iTempBasicData.Index = mOrderItemIndexAy[mNowItemIndex + i];
                 iTempBasicData.ID = TItemData.Self.SearchItemByIndex(iTempBasicData.Index).ID;
 
                 UISprite iIcon = mItemBtns[i].GetChildGameObject("Icon").GetComponent<UISprite>();
@@ -478,27 +478,27 @@ public class MBag : MonoBehaviour
             return;
 
         // Slot is type minus one; type 0 is clamped to slot 0.
-        int iT = ((int)iEquipType - 1);
-        if (iT < 0) iT = 0;
+        int aSlot = ((int)iEquipType - 1);
+        if (aSlot < 0) aSlot = 0;
 
-        MBasicData iTempBasicData = mEquipBtns[iT].gameObject.GetComponent<MBasicData>();
+        MBasicData iTempBasicData = mEquipBtns[aSlot].gameObject.GetComponent<MBasicData>();
         // The new part leaves the bag before the old part goes back, so a swap also works in a
         // full bag.
         RemoveItemFromAy(iEquipIndex);
         UnloadEquip(iEquipType);
 
         // 各別存入背包與裝備
-        mCarEquip[iT] = TItemData.Self.SearchItemIDByIndex(iEquipIndex);
+        mCarEquip[aSlot] = TItemData.Self.SearchItemIDByIndex(iEquipIndex);
         iTempBasicData.Index = iEquipIndex;
         iTempBasicData.ID = TItemData.Self.SearchItemByIndex(iEquipIndex).ID;
 
         // 換圖
-        UISprite iIcon = mEquipBtns[iT].GetChildGameObject("Icon").GetComponent<UISprite>();
+        UISprite iIcon = mEquipBtns[aSlot].GetChildGameObject("Icon").GetComponent<UISprite>();
         TItemData.Self.ChangeIconAtals(iIcon, iTempBasicData.ID);
         iIcon.MakePixelPerfect();
 
         // 該欄位打勾
-        mEquipBtns[iT].gameObject.GetChildGameObject("E").SetActive(true);
+        mEquipBtns[aSlot].gameObject.GetChildGameObject("E").SetActive(true);
 
         // 發送資料
         TCarAssembler.Self.mCarCenter.SetItmeIDByType(iEquipType, iTempBasicData.ID);
@@ -506,7 +506,7 @@ public class MBag : MonoBehaviour
 
         // Marks the current car so its setup is sent to the server when leaving the bag or
         // selling.
-        bCarEquipChageAy[(int)TCarAssembler.Self.mCarCenter.GetNowCarIndex()] = true;
+        bCarEquipChageAy[TCarAssembler.Self.mCarCenter.GetNowCarIndex()] = true;
         bChangeEquip = true;
         mChangeEquipEff.SetActive(true);
     }
@@ -528,28 +528,28 @@ public class MBag : MonoBehaviour
         if (iEquipType == eAvatarType.Body)
             return true;
 
-        int iT = ((int)iEquipType - 1);
-        if (iT < 0) iT = 0;
+        int aSlot = ((int)iEquipType - 1);
+        if (aSlot < 0) aSlot = 0;
 
         // Type 0 puts nothing back into the bag; AddItemToAy also ignores an empty slot with ID 0.
         if ((byte)iEquipType != 0)
         {
-            AddItemToAy(mCarEquip[iT]);
+            AddItemToAy(mCarEquip[aSlot]);
         }
 
-        mCarEquip[iT] = 0;
+        mCarEquip[aSlot] = 0;
 
-        TCarAssembler.Self.mCarCenter.SetItmeIDByType(iEquipType, mCarEquip[iT]);
+        TCarAssembler.Self.mCarCenter.SetItmeIDByType(iEquipType, mCarEquip[aSlot]);
 
-        MBasicData iTempBasicData = mEquipBtns[iT].gameObject.GetComponent<MBasicData>();
+        MBasicData iTempBasicData = mEquipBtns[aSlot].gameObject.GetComponent<MBasicData>();
         iTempBasicData.ID = 0;
         iTempBasicData.Index = 0;
 
-        UISprite iIcon = mEquipBtns[iT].GetChildGameObject("Icon").GetComponent<UISprite>();
+        UISprite iIcon = mEquipBtns[aSlot].GetChildGameObject("Icon").GetComponent<UISprite>();
         TItemData.Self.ChangeIconAtals(iIcon, cEquipIconDefaultName);
         iIcon.MakePixelPerfect();
 
-        mEquipBtns[iT].gameObject.GetChildGameObject("E").SetActive(false);
+        mEquipBtns[aSlot].gameObject.GetChildGameObject("E").SetActive(false);
         // Switches to the tab of the removed part so it shows in the filtered list.
         ChangeBtnSprite((byte)iEquipType);
 
@@ -585,12 +585,12 @@ public class MBag : MonoBehaviour
             return;
 
         // Grows the bag by one, storing the part's index rather than its ID.
-        int[] iT = new int[mItemIndexAy.Length + 1];
-        Array.Copy(mItemIndexAy, iT, mItemIndexAy.Length);
-        iT[iT.Length - 1] = TItemData.Self.SearchItemIndex(iItemID);
+        int[] aNewAy = new int[mItemIndexAy.Length + 1];
+        Array.Copy(mItemIndexAy, aNewAy, mItemIndexAy.Length);
+        aNewAy[aNewAy.Length - 1] = TItemData.Self.SearchItemIndex(iItemID);
 
         mItemIndexAy = null;
-        mItemIndexAy = iT;
+        mItemIndexAy = aNewAy;
     }
 
     /// <summary>
@@ -600,7 +600,7 @@ public class MBag : MonoBehaviour
     {
         bool iFind = false;
         // An empty bag gives length -1 here and throws.
-        int[] iT = new int[mItemIndexAy.Length - 1];
+        int[] aNewAy = new int[mItemIndexAy.Length - 1];
 
         // 是否有兩個一樣的道具
         for (int i = 0; i < mItemIndexAy.Length - 1; i++)
@@ -610,11 +610,11 @@ public class MBag : MonoBehaviour
                 if (!iFind) iFind = true;
             }
 
-            iT[i] = mItemIndexAy[(iFind) ? (i + 1) : (i)];
+            aNewAy[i] = mItemIndexAy[(iFind) ? (i + 1) : (i)];
         }
 
         mItemIndexAy = null;
-        mItemIndexAy = iT;
+        mItemIndexAy = aNewAy;
     }
 
     /// <summary>
@@ -809,9 +809,9 @@ public class MBag : MonoBehaviour
         if (TSuggestionWindow.Self.GetWindowActice())
             return;
 
-        int iT = iObj.GetComponent<MBasicData>().ID;
+        int aTabID = iObj.GetComponent<MBasicData>().ID;
         // Clicking the tab already shown on its first page does nothing.
-        if ((mNowTabBtnIndex == iT) && mNowItemIndex == 0)
+        if ((mNowTabBtnIndex == aTabID) && mNowItemIndex == 0)
         {
             return;
         }
