@@ -50,7 +50,7 @@ public class MAchievement : MonoBehaviour {
 	/// Holds the icons of the shown page only, so they can be destroyed before the next page is
 	/// built.
 	/// </summary>
-	private GameObject[] mRecordObj = new GameObject[ 15 ];
+	private GameObject[] mRecordObj = new GameObject[ mPageAchievement ];
 	private UIButtonMessage mBackBtn;
 
 	private Vector3 mEditorGetPos;
@@ -160,7 +160,7 @@ public class MAchievement : MonoBehaviour {
 
 		CleanPageAchievementObj();
 
-		byte tTemp;
+		byte tRow;
 		GameObject tObj;
 		byte tCurPageTotal;
 		byte j;
@@ -176,15 +176,15 @@ public class MAchievement : MonoBehaviour {
 		}
 			
 		j = 0;
-		for ( tTemp = 0 ; tTemp < mMaxLine ; tTemp ++ ){
+		for ( tRow = 0 ; tRow < mMaxLine ; tRow ++ ){
 			for ( int i = 0 ; i < mLineCount ; i ++ ){
 				if ( j < tCurPageTotal ){
 					tObj = Instantiate( mInsAchievementObj , new Vector2( 0f ,0f ) ,Quaternion.identity ) as GameObject;
 					tObj.transform.parent = mAchievementParentObj.transform;
 					tObj.transform.localScale = new Vector3( 1f , 1f , 1f );
-					// Column i and row tTemp are laid out from the top-left corner, e.g. the slot
+					// Column i and row tRow are laid out from the top-left corner, e.g. the slot
 					// in row 1, column 2 lands at (-210 + 210, 185 - 150) = (0, 35).
-					tObj.transform.localPosition = new Vector3( mFirstPicPosX + i * mPicWidthDistance , mFirstPicPosY - mPicHeightDistance * tTemp , -20 );
+					tObj.transform.localPosition = new Vector3( mFirstPicPosX + i * mPicWidthDistance , mFirstPicPosY - mPicHeightDistance * tRow , -20 );
 					tObj.SetActive( true );
 					// The list index is the slot number plus the items on earlier pages, e.g. slot
 					// 4 on page 2 is index 19.

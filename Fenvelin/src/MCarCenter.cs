@@ -425,8 +425,7 @@ public class MCarCenter : MonoBehaviour {
 			mNowCarIndex = 0;
 		}
 
-		CarData aCardata = carList[mNowCarIndex];
-		return aCardata;	
+		return carList[mNowCarIndex];
 	}
 
 	public CarData GetBattleCarData() {
@@ -531,10 +530,9 @@ public class MCarCenter : MonoBehaviour {
 		}
 	
 		mModelObj.SetActive(false);
-		string aStr = "0";
 	
 		// Always takes the object named "0", whatever model was shown before.
-		mModelObj = TGarage.Self.mGarage.gameObject.GetChildGameObject(aStr);
+		mModelObj = TGarage.Self.mGarage.gameObject.GetChildGameObject("0");
 	
 		mModelObj.SetActive(true);
 		mModelObj.SetLocalPostion(mIntoPos);

@@ -49,7 +49,7 @@ public class MClientConnect : MonoBehaviour
 		if (this.bWait)
 		{
 			this.mWaitTimer += Time.deltaTime;
-			if (this.mWaitTimer >= 1.5f)
+			if (this.mWaitTimer >= cClientWaitTime)
 			{
 				this.mWaitTimer = 0f;
 				this.bWait = false;
@@ -95,7 +95,7 @@ public class MClientConnect : MonoBehaviour
 			{
 				this.mTimer += Time.deltaTime;
 				
-				if (this.mTimer >= 3f)
+				if (this.mTimer >= cConnectWaitTime)
 				{
 					this.mTimer = 0f;
 					if (!this.mClient.IsConnected())
@@ -128,7 +128,7 @@ public class MClientConnect : MonoBehaviour
 			{
 				this.mTimer += Time.deltaTime;
 				// Queued actions go out one per 3 seconds, oldest first.
-				if (this.mTimer >= 3f)
+				if (this.mTimer >= cConnectWaitTime)
 				{
 					this.mTimer = 0f;
 					if (this.mClient.IsConnected())

@@ -21,10 +21,10 @@ public class MCreateRole:MonoBehaviour
     /// The array sizes must match cSelectCarCount and cColorCount, because the loops index up to
     /// those constants.
     /// </summary>
-    private UIButtonMessage[] mCarBtn = new UIButtonMessage[3];
-    private UIButtonMessage[] mColorBtn = new UIButtonMessage[4];
+    private UIButtonMessage[] mCarBtn = new UIButtonMessage[cSelectCarCount];
+    private UIButtonMessage[] mColorBtn = new UIButtonMessage[cColorCount];
     private UIButtonMessage mNextBtn = null;
-    private CarMeshAvatatData[] mCarAvatarData = new CarMeshAvatatData[3];
+    private CarMeshAvatatData[] mCarAvatarData = new CarMeshAvatatData[cSelectCarCount];
 
     // State
     public eCreateState mState = eCreateState.ToName;
@@ -250,8 +250,7 @@ public class MCreateRole:MonoBehaviour
 
     public int GetSelectCarGroupItemID()
     {
-        int aID = mCarBtn[mNowIndex].gameObject.GetComponent<MBasicData>().ID;
-        return aID;
+        return mCarBtn[mNowIndex].gameObject.GetComponent<MBasicData>().ID;
     }
 
     public int GetSelectCarBodyGroundItemID()

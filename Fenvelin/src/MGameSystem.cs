@@ -550,7 +550,7 @@ public class MGameSystem : MonoBehaviour
         }
         else
         {
-            if (TPlayerData.Self.mBasciData.mNoviceStatus == 1)
+            if (TPlayerData.Self.mBasciData.mNoviceStatus == (byte)eNoviceStep.SHOW)
             {
                 yield return StartCoroutine(TNoviceTuitional.Init());
             }

@@ -49,7 +49,7 @@ public class MMusic : MonoBehaviour
         if (this.mSEList.Count > 0)
         {
             this.mTimer += Time.deltaTime;
-            if (this.mTimer >= 2f)
+            if (this.mTimer >= cRemoveTime)
             {
                 this.mTimer = 0f;
                 this.RemoveSE();
@@ -89,10 +89,10 @@ public class MMusic : MonoBehaviour
                     // Fade-in climbs 0.005 per frame up to the 0.5 cap, which is 100 frames from
                     // silence.
                     this.mBGAudioSource.volume += 0.005f;
-                    if (this.mBGAudioSource.volume >= 0.5f)
+                    if (this.mBGAudioSource.volume >= cBGMVolume)
                     {
                         this.mReplaceTimer = 0f;
-                        this.mBGAudioSource.volume = 0.5f;
+                        this.mBGAudioSource.volume = cBGMVolume;
                         this.mBGState = eBGMState.NULL;
                     }
                 }
@@ -289,8 +289,7 @@ public class MMusic : MonoBehaviour
         // Deactivating the "SE" object silences every effect source on it, and the AddSE-style
         // calls then refuse to add more.
         this.mSEObj.SetActive(!this.bSEMute);
-        AudioSource component = MGameSystem.Self.m2DCamera.GetComponent<AudioSource>();
-        component.mute = this.bSEMute;
+        MGameSystem.Self.m2DCamera.GetComponent<AudioSource>().mute = this.bSEMute;
         if (this.bSEMute)
         {
             TPlayerData.Self.mPlayerAccountData.mSoundEffect = 1;

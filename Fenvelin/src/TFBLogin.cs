@@ -483,10 +483,8 @@ public class TFBLogin
         TSDebug.info("FBPushImage");
 
 
-        string aPath = aImagePath;
-
         // Reads the whole file into memory; a missing path throws before any post starts.
-        byte[] aByte = File.ReadAllBytes(aPath);
+        byte[] aByte = File.ReadAllBytes(aImagePath);
 
         Facebook.instance.postImage(aByte, TLanguageMgr.GetString(eStrEnum.FB_IMAGE_PUSH_MESSAGE), completionHandler);
         TSDebug.info("FBPushImage Finish");

@@ -57,8 +57,7 @@ public class TGameSetting
     }
     public float CarRaceSpeedMath(float iSpeed)
     {
-        float aScore = (35f * (iSpeed - 10f) + 50000f) / (60f * (iSpeed - 10f) + 10000f);
-        return aScore;
+        return (35f * (iSpeed - 10f) + 50000f) / (60f * (iSpeed - 10f) + 10000f);
     }
     public float CarRaceLuckyMath(float iLucky)
     {
