@@ -107,8 +107,7 @@ public class MStore : MonoBehaviour
         if (eWaitServerResult.Wait == this.mServerState)
         {
             this.mTimer += Time.deltaTime;
-            // Same value as cWaitServerTimer.
-            if (this.mTimer >= 10f)
+            if (this.mTimer >= cWaitServerTimer)
             {
                 this.mTimer = 0f;
                 this.mServerState = eWaitServerResult.Null;
@@ -189,9 +188,9 @@ public class MStore : MonoBehaviour
             this.mSelectBtns[num].trigger = UIButtonMessage.Trigger.OnClick;
             num++;
         }
-        this.mTabBtns = new UIButtonMessage[6];
+        this.mTabBtns = new UIButtonMessage[cTabBtnCount];
         num = 0;
-        while (num < 6)
+        while (num < cTabBtnCount)
         {
             this.mTabBtns[num] = Extension.GetChildGameObject(this.mShopObjs[1], "TypeBtn/Btn_C" + num).AddComponent<UIButtonMessage>();
             this.mTabBtns[num].functionName = "OnTabBtnClick";
@@ -212,10 +211,10 @@ public class MStore : MonoBehaviour
         this.mOilBuyBtn.target = base.gameObject;
         this.mOilBuyBtn.trigger = UIButtonMessage.Trigger.OnClick;
         this.mItemGroupObj = Extension.GetChildGameObject(base.gameObject, "ItemGroup");
-        this.mItemBtns = new UIButtonMessage[6];
+        this.mItemBtns = new UIButtonMessage[cItemCount];
         this.mSeriesBtns = new UIButtonMessage[6];
         num = 0;
-        while (num < 6)
+        while (num < cItemCount)
         {
             this.mItemBtns[num] = Extension.GetChildGameObject(this.mItemGroupObj, "Item" + (num + 1)).AddComponent<UIButtonMessage>();
             this.mItemBtns[num].functionName = "OnItemBtnClick";
@@ -230,7 +229,7 @@ public class MStore : MonoBehaviour
             num++;
         }
         num = 0;
-        while (num < 4)
+        while (num < cCarColorCount)
         {
             this.mColorBtns[num] = Extension.GetChildGameObject(this.mShopObjs[0], "Btn_Color" + (num + 1)).AddComponent<UIButtonMessage>();
             this.mColorBtns[num].functionName = "OnColorBtnClick";
@@ -265,10 +264,10 @@ public class MStore : MonoBehaviour
         else
         {
             Array.Sort<int>(this.mStoreItemIndexAy);
-            int num = 0;
+            int aCount = 0;
             if (iType == eAvatarType.Body)
             {
-                num = this.mStoreItemIndexAy.Length;
+                aCount = this.mStoreItemIndexAy.Length;
             }
             else
             {
@@ -276,31 +275,31 @@ public class MStore : MonoBehaviour
                 {
                     if (TItemData.Self.GetTypeByIndex(this.mStoreItemIndexAy[i]) == iType)
                     {
-                        num++;
+                        aCount++;
                     }
                 }
             }
-            int[] array = new int[num];
+            int[] aOrderAy = new int[aCount];
             if (iType == eAvatarType.Body)
             {
-                Array.Copy(this.mStoreItemIndexAy, array, num);
+                Array.Copy(this.mStoreItemIndexAy, aOrderAy, aCount);
             }
             else
             {
-                int num2 = 0;
+                int aOrderIndex = 0;
                 for (int j = 0; j < this.mStoreItemIndexAy.Length; j++)
                 {
                     if (TItemData.Self.GetTypeByIndex(this.mStoreItemIndexAy[j]) == iType)
                     {
-                        array[num2] = this.mStoreItemIndexAy[j];
-                        num2++;
+                        aOrderAy[aOrderIndex] = this.mStoreItemIndexAy[j];
+                        aOrderIndex++;
                     }
                 }
             }
             // The resize is immediately superseded by the assignment below; only the assignment
             // determines the result.
-            Array.Resize<int>(ref this.mOrderItemIndexAy, num);
-            this.mOrderItemIndexAy = array;
+            Array.Resize<int>(ref this.mOrderItemIndexAy, aCount);
+            this.mOrderItemIndexAy = aOrderAy;
             this.mNowItemIndex = 0;
             this.mLeftBtn.gameObject.SetActive(false);
             this.mRightBtn.gameObject.SetActive(true);
@@ -315,14 +314,14 @@ public class MStore : MonoBehaviour
     /// </summary>
     private void SetStoreItem(int[] iItemAy)
     {
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < cItemCount; i++)
         {
             MBasicData component = this.mItemBtns[i].gameObject.GetComponent<MBasicData>();
             if (this.mNowItemIndex + i >= iItemAy.Length)
             {
                 component.Index = 0;
                 component.ID = 0;
-                TItemData.Self.ChangeIconAtals(Extension.GetChildGameObject(this.mItemBtns[i].gameObject, "Icon").GetComponent<UISprite>(), "e_blue");
+                TItemData.Self.ChangeIconAtals(Extension.GetChildGameObject(this.mItemBtns[i].gameObject, "Icon").GetComponent<UISprite>(), cItemIconDefaultName);
                 Extension.GetChildGameObject(this.mItemBtns[i].gameObject, "Icon").SetActive(false);
                 Extension.GetChildGameObject(this.mItemBtns[i].gameObject, "Shine").gameObject.SetActive(false);
                 Extension.GetChildGameObject(this.mItemBtns[i].gameObject, "Label").GetComponent<UILabel>().text = string.Empty;
@@ -363,30 +362,28 @@ public class MStore : MonoBehaviour
     public void BuySeries()
     {
         byte id = TPlayerData.Self.mCarList[(int)TCarAssembler.Self.mCarCenter.GetNowCarIndex()].Id;
-        int mNowSeriesItem = this.mNowSeriesItem;
-        byte mNowCostType = this.mNowCostType;
-        int num = 0;
+        int aCostValue = 0;
         if (this.mNowCostType == 1)
         {
-            num = this.mNowCoinValue;
+            aCostValue = this.mNowCoinValue;
         }
         else
         {
             if (this.mNowCostType == 2)
             {
-                num = this.mNowOilValue;
+                aCostValue = this.mNowOilValue;
             }
         }
         Debug.Log(string.Concat(new object[]
         {
             " , SeriesItem = ",
-            mNowSeriesItem,
+            this.mNowSeriesItem,
             " ,type = ",
-            mNowCostType,
+            this.mNowCostType,
             " , mNowCoinValue = ",
-            num
+            aCostValue
         }));
-        TClientSendCommand.Self.Send_BuyGroupEquip(id, mNowSeriesItem, mNowCostType, num);
+        TClientSendCommand.Self.Send_BuyGroupEquip(id, this.mNowSeriesItem, this.mNowCostType, aCostValue);
     }
 
     /// <summary>
@@ -890,7 +887,7 @@ public class MStore : MonoBehaviour
                     }
                     // Finds the slot position by name, since MBasicData holds the item and not the
                     // slot number.
-                    for (int i = 0; i < 6; i++)
+                    for (int i = 0; i < cItemCount; i++)
                     {
                         if ((iObj.name == this.mItemBtns[i].name))
                         {
@@ -1075,7 +1072,7 @@ public class MStore : MonoBehaviour
 
     private void SetShineItemBtn(int iIndex)
     {
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < cItemCount; i++)
         {
             if (i != iIndex)
             {
@@ -1090,7 +1087,7 @@ public class MStore : MonoBehaviour
 
     private void SetShineItemBtn()
     {
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < cItemCount; i++)
         {
             Extension.GetChildGameObject(this.mItemBtns[i].gameObject, "Shine").gameObject.GetComponent<UISprite>().spriteName = "box_up";
         }
@@ -1132,13 +1129,13 @@ public class MStore : MonoBehaviour
             SeriesData seriesDataByID = TSeriesData.Self.SearchSeriesDataByID(component.ID);
             // Slot order here (wish, roof, tail, side, tire, body) must match the six item buttons
             // filled by SetStoreItem2.
-            int[] array = new int[6];
-            array[0] = seriesDataByID.wish;
-            array[1] = seriesDataByID.roof;
-            array[2] = seriesDataByID.tail;
-            array[3] = seriesDataByID.side;
-            array[4] = seriesDataByID.tire;
-            array[5] = seriesDataByID.body;
+            int[] aPartIDAy = new int[6];
+            aPartIDAy[0] = seriesDataByID.wish;
+            aPartIDAy[1] = seriesDataByID.roof;
+            aPartIDAy[2] = seriesDataByID.tail;
+            aPartIDAy[3] = seriesDataByID.side;
+            aPartIDAy[4] = seriesDataByID.tire;
+            aPartIDAy[5] = seriesDataByID.body;
             this.mSeries_FirstPage.SetActive(false);
             // Previews the whole set on the current car; CancleAllEquip restores the owned car
             // data when the second page is left.
@@ -1147,28 +1144,28 @@ public class MStore : MonoBehaviour
             this.mItemGroupObj.SetActive(true);
             this.mSeries_SecPage.SetActive(true);
             SeriesServerData seriesServerDataByID = TSeriesData.Self.SearchServerDataByID(component.ID);
-            float num = 0f;
-            float num2 = 0f;
+            float aCoinCost = 0f;
+            float aOilCost = 0f;
             // Without server data for this series the slots are not refilled and both prices fall
             // to 0.
             if (seriesServerDataByID != null)
             {
-                this.SetStoreItem2(array, ref num, ref num2);
+                this.SetStoreItem2(aPartIDAy, ref aCoinCost, ref aOilCost);
                 if (seriesServerDataByID.percentE > 0f)
                 {
-                    num2 *= seriesServerDataByID.percentE;
+                    aOilCost *= seriesServerDataByID.percentE;
                 }
                 if (seriesServerDataByID.percentG > 0f)
                 {
-                    num *= seriesServerDataByID.percentG;
+                    aCoinCost *= seriesServerDataByID.percentG;
                 }
             }
             // Totals are scaled by the server percentages and then divided by 100 and rounded up,
             // so the percent values act as whole-number percentages. Coin total 1000 with percentG
             // 80 gives 80000 / 100 = 800. If no server data exists, or a percentage is 0 or less,
             // the price is 0 or the unscaled sum divided by 100.
-            this.mNowCoinValue = Mathf.CeilToInt(num / 100f);
-            this.mNowOilValue = Mathf.CeilToInt(num2 / 100f);
+            this.mNowCoinValue = Mathf.CeilToInt(aCoinCost / 100f);
+            this.mNowOilValue = Mathf.CeilToInt(aOilCost / 100f);
             Extension.GetChildGameObject(this.mCoinBuyBtn.gameObject, "Label").GetComponent<UILabel>().text = this.mNowCoinValue.ToString();
             Extension.GetChildGameObject(this.mOilBuyBtn.gameObject, "Label").GetComponent<UILabel>().text = this.mNowOilValue.ToString();
         }
@@ -1211,7 +1208,7 @@ public class MStore : MonoBehaviour
     /// </summary>
     private void SetStoreItem2(int[] iItemAy, ref float _CionCost, ref float _OilCost)
     {
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < cItemCount; i++)
         {
             MBasicData component = this.mItemBtns[i].GetComponent<MBasicData>();
             // Cleared first so a slot whose item lookup fails stays unclickable, since
