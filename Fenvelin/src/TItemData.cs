@@ -152,29 +152,29 @@ public class TItemData
 		}
 	}
 
-	public void GetNewCarItem(ref int[] iStoreBodyItemList)
+	public void GetNewCarItem(ref int[] iStoreNewCarItemList)
 	{
-		iStoreBodyItemList = new int[this.mNewCarCount];
+		iStoreNewCarItemList = new int[this.mNewCarCount];
 		int num = 0;
 		for (int i = 0; i < this.mItemDataList.Count; i++)
 		{
 			if (this.mItemDataList[i].Sell && this.mItemDataList[i].TypeName == "bodyGroup")
 			{
-				iStoreBodyItemList[num] = i;
+				iStoreNewCarItemList[num] = i;
 				num++;
 			}
 		}
 	}
 
-	public void GetTicketItem(ref int[] iStoreBodyItemList)
+	public void GetTicketItem(ref int[] iStoreTicketItemList)
 	{
-		iStoreBodyItemList = new int[this.mTicketCount];
+		iStoreTicketItemList = new int[this.mTicketCount];
 		int num = 0;
 		for (int i = 0; i < this.mItemDataList.Count; i++)
 		{
 			if (this.mItemDataList[i].Sell && this.mItemDataList[i].TypeName == "ticket")
 			{
-				iStoreBodyItemList[num] = i;
+				iStoreTicketItemList[num] = i;
 				num++;
 			}
 		}
@@ -291,7 +291,7 @@ public class TItemData
 		}
 		else if (itemData.CostType == 2)
 		{
-			result = itemData.Cost * 50;
+			result = itemData.Cost * cCashCoinToGameCoinRatio;
 		}
 		return result;
 	}
