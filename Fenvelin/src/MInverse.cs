@@ -52,8 +52,8 @@ public class MInverse : MonoBehaviour {
                     mTimer = 0;
                     if (mCount < 4)
                     {
-                        byte Temp = (byte)(4 - mCount);
-                        mInversePic.spriteName = Temp.ToString();
+                        byte aCountDown = (byte)(4 - mCount);
+                        mInversePic.spriteName = aCountDown.ToString();
                         MGameSystem.Self.mMusic.AddSE("sound_race01");
                         mAudioSource.Play();
                     }

@@ -1756,26 +1756,26 @@ public class MMapManage : MonoBehaviour
     {
         // GetSide returns four values. Entries 0 and 2 bound every rect on x, while 1 and 3 set
         // the y ranges of the four lanes.
-        float[] aFloat = TCarManage.Self.mCarController.GetSide();
+        float[] aSides = TCarManage.Self.mCarController.GetSide();
 
         mObsRects = new Rect[4];
 
         for (byte i = 0; i < 4; i++)
         {
-            mObsRects[i].x = aFloat[0];
-            mObsRects[i].width = aFloat[2];
+            mObsRects[i].x = aSides[0];
+            mObsRects[i].width = aSides[2];
         }
-        mObsRects[0].y = aFloat[3] / 2;
-        mObsRects[0].height = aFloat[3];
+        mObsRects[0].y = aSides[3] / 2;
+        mObsRects[0].height = aSides[3];
 
         mObsRects[1].y = 0;
-        mObsRects[1].height = aFloat[3] / 2;
+        mObsRects[1].height = aSides[3] / 2;
 
-        mObsRects[2].y = aFloat[1] / 2;
+        mObsRects[2].y = aSides[1] / 2;
         mObsRects[2].height = 0;
 
-        mObsRects[3].y = aFloat[1];
-        mObsRects[3].height = aFloat[1] / 2;
+        mObsRects[3].y = aSides[1];
+        mObsRects[3].height = aSides[1] / 2;
     }
 
     /// <summary>

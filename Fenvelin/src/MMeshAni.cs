@@ -37,40 +37,40 @@ public class MMeshAni : UnityEngine.MonoBehaviour
             return;
         }
         this.mAni = iAni;
-        UnityEngine.GameObject gameObject = base.gameObject;
-        gameObject.transform.animation.Play(iAni.ToString());
-        gameObject = this.SearchMeshObj(base.gameObject, "Eyes");
-        if (gameObject != null)
+        UnityEngine.GameObject aMeshObj = base.gameObject;
+        aMeshObj.transform.animation.Play(iAni.ToString());
+        aMeshObj = this.SearchMeshObj(base.gameObject, "Eyes");
+        if (aMeshObj != null)
         {
-            gameObject.transform.animation.SyncLayer(1);
-            gameObject.transform.animation.Play(iAni.ToString());
+            aMeshObj.transform.animation.SyncLayer(1);
+            aMeshObj.transform.animation.Play(iAni.ToString());
         }
-        gameObject = this.SearchMeshObj(base.gameObject, "Roof");
-        if (gameObject != null)
+        aMeshObj = this.SearchMeshObj(base.gameObject, "Roof");
+        if (aMeshObj != null)
         {
-            gameObject.transform.animation.SyncLayer(1);
-            gameObject.transform.animation.Play(iAni.ToString());
+            aMeshObj.transform.animation.SyncLayer(1);
+            aMeshObj.transform.animation.Play(iAni.ToString());
         }
-        gameObject = this.SearchMeshObj(base.gameObject, "Tail");
-        if (gameObject != null)
+        aMeshObj = this.SearchMeshObj(base.gameObject, "Tail");
+        if (aMeshObj != null)
         {
-            gameObject.transform.animation.SyncLayer(1);
-            gameObject.transform.animation.Play(iAni.ToString());
+            aMeshObj.transform.animation.SyncLayer(1);
+            aMeshObj.transform.animation.Play(iAni.ToString());
         }
-        gameObject = this.SearchMeshObj(base.gameObject, "Side");
-        if (gameObject != null)
+        aMeshObj = this.SearchMeshObj(base.gameObject, "Side");
+        if (aMeshObj != null)
         {
-            gameObject.transform.animation.SyncLayer(1);
-            gameObject.transform.animation.Play(iAni.ToString());
+            aMeshObj.transform.animation.SyncLayer(1);
+            aMeshObj.transform.animation.Play(iAni.ToString());
         }
-        gameObject = this.SearchMeshObj(base.gameObject, "Tire");
-        if (gameObject != null)
+        aMeshObj = this.SearchMeshObj(base.gameObject, "Tire");
+        if (aMeshObj != null)
         {
-            gameObject.transform.animation.SyncLayer(1);
+            aMeshObj.transform.animation.SyncLayer(1);
             // Tires keep their current clip during Shock but still get the layer sync.
             if (iAni != eCarAniType.Shock)
             {
-                gameObject.transform.animation.Play(iAni.ToString());
+                aMeshObj.transform.animation.Play(iAni.ToString());
             }
         }
     }
@@ -82,37 +82,37 @@ public class MMeshAni : UnityEngine.MonoBehaviour
         {
             return;
         }
-        UnityEngine.GameObject gameObject = base.gameObject;
-        gameObject.transform.animation.Stop();
-        gameObject = this.SearchMeshObj(base.gameObject, "Eyes");
-        if (gameObject != null)
+        UnityEngine.GameObject aMeshObj = base.gameObject;
+        aMeshObj.transform.animation.Stop();
+        aMeshObj = this.SearchMeshObj(base.gameObject, "Eyes");
+        if (aMeshObj != null)
         {
-            gameObject.transform.animation.SyncLayer(1);
-            gameObject.transform.animation.Stop();
+            aMeshObj.transform.animation.SyncLayer(1);
+            aMeshObj.transform.animation.Stop();
         }
-        gameObject = this.SearchMeshObj(base.gameObject, "Roof");
-        if (gameObject != null)
+        aMeshObj = this.SearchMeshObj(base.gameObject, "Roof");
+        if (aMeshObj != null)
         {
-            gameObject.transform.animation.SyncLayer(1);
-            gameObject.transform.animation.Stop();
+            aMeshObj.transform.animation.SyncLayer(1);
+            aMeshObj.transform.animation.Stop();
         }
-        gameObject = this.SearchMeshObj(base.gameObject, "Tail");
-        if (gameObject != null)
+        aMeshObj = this.SearchMeshObj(base.gameObject, "Tail");
+        if (aMeshObj != null)
         {
-            gameObject.transform.animation.SyncLayer(1);
-            gameObject.transform.animation.Stop();
+            aMeshObj.transform.animation.SyncLayer(1);
+            aMeshObj.transform.animation.Stop();
         }
-        gameObject = this.SearchMeshObj(base.gameObject, "Side");
-        if (gameObject != null)
+        aMeshObj = this.SearchMeshObj(base.gameObject, "Side");
+        if (aMeshObj != null)
         {
-            gameObject.transform.animation.SyncLayer(1);
-            gameObject.transform.animation.Stop();
+            aMeshObj.transform.animation.SyncLayer(1);
+            aMeshObj.transform.animation.Stop();
         }
-        gameObject = this.SearchMeshObj(base.gameObject, "Tire");
-        if (gameObject != null)
+        aMeshObj = this.SearchMeshObj(base.gameObject, "Tire");
+        if (aMeshObj != null)
         {
-            gameObject.transform.animation.SyncLayer(1);
-            gameObject.transform.animation.Stop();
+            aMeshObj.transform.animation.SyncLayer(1);
+            aMeshObj.transform.animation.Stop();
         }
     }
 

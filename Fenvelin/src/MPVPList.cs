@@ -191,16 +191,16 @@ public class MPVPList : MonoBehaviour
 
         Material dMaterial = Instantiate(mSocialMaterial) as Material;
 
-		UITexture tmpMat = InsData.GetChildGameObject("Icon").GetComponent<UITexture>();
-        tmpMat.material = dMaterial;
+		UITexture aIconTexture = InsData.GetChildGameObject("Icon").GetComponent<UITexture>();
+        aIconTexture.material = dMaterial;
 
         if (mRankList[mIndex].mURL.Length > 16)
         {
-            tmpMat.material.mainTexture = mRankPicList[mPicIndex];
+            aIconTexture.material.mainTexture = mRankPicList[mPicIndex];
             mPicIndex++;
         }
 
-		tmpMat.depth = 20;
+		aIconTexture.depth = 20;
 		InsData.GetChildGameObject("Label_PlayerName").GetComponent<UILabel>().text = mRankList[mIndex].mName;
 		InsData.GetChildGameObject("Label_PlayerLV").GetComponent<UILabel>().text = "LV" + mRankList[mIndex].mCarData.Level;
 		InsData.GetChildGameObject("Label_WinCount").GetComponent<UILabel>().text = "" + mRankList[mIndex].mWinCount;

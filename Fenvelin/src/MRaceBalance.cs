@@ -314,22 +314,22 @@ public class MRaceBalance : MonoBehaviour
                         mExpAddValue = 0;
 
                     //auto push
-                    bool iCheckFlag = true;
+                    bool bAutoPush = true;
 
                     //check login type
                     if (TPlayerData.Self.mPlayerAccountData.mSocialType != (int)eSocialType.FaceBook)
-                        iCheckFlag = false;
+                        bAutoPush = false;
 
                     // Built as main mission × 100 + GetNowTaxChildCount, e.g. 2 and 5 give 205.
                     // The post needs a Facebook login, a win and a match with this value.
                     int nowHaveTaxIndex = TPlayerData.Self.mRaceData.mMainMissionIndex * 100 + TMissionData.Self.GetNowTaxChildCount( TPlayerData.Self.mRaceData.mMainMissionIndex );
                     if (nowHaveTaxIndex != mMissionData.Index)
-                        iCheckFlag = false;
+                        bAutoPush = false;
 
                     if (mRaceState != eRaceState.RS_Victory)
-                        iCheckFlag = false;
+                        bAutoPush = false;
 
-                    if (iCheckFlag)
+                    if (bAutoPush)
                         FBAutoPush();
                 }
 

@@ -105,16 +105,16 @@ public class MSavedDataManager : MonoBehaviour {
 
 	public void DownloadCompleted( string name, string version )
 	{
-		bool b = false;
+		bool bFound = false;
 		for( int a=0; a<savedData.bundles.Count; a++ ){
 			// Every entry with this name is updated, so duplicates stay in step.
 			if( savedData.bundles[a].name == name ){
 				savedData.bundles[a].version = version;
-				b = true;
+				bFound = true;
 			}
 		}
 		
-		if( !b ){
+		if( !bFound ){
 			BundleData aData = new BundleData();
 			aData.name = name;
 			aData.version = version;

@@ -27,9 +27,9 @@ public class MSpAni2d : MonoBehaviour
 
     public void init(byte _id, float _effValue)
     {
-        SpAni2dData SpAni2dData = TSpAni2dData.Self.SearchSpAni2dDataByID(_id);
+        SpAni2dData aSpAni2dData = TSpAni2dData.Self.SearchSpAni2dDataByID(_id);
         gameObject.SetLocalPostion(Vector3.zero);
-        gameObject.name = SpAni2dData.Name;
+        gameObject.name = aSpAni2dData.Name;
         gameObject.SetActive(true);
         UISprite aSprite = gameObject.GetComponent<UISprite>();
         UISpriteAnimation aAnamation = gameObject.GetComponent<UISpriteAnimation>();
@@ -39,23 +39,23 @@ public class MSpAni2d : MonoBehaviour
         if (TSpAni2dData.Self.mAtlasList.ContainsKey(_id))
         {
             aSprite.atlas = TSpAni2dData.Self.mAtlasList[_id];
-            aSprite.spriteName = SpAni2dData.Name + "_2DAni_01";
+            aSprite.spriteName = aSpAni2dData.Name + "_2DAni_01";
             aSprite.MakePixelPerfect();
-            aAnamation.namePrefix = SpAni2dData.Name + "_2DAni_";
+            aAnamation.namePrefix = aSpAni2dData.Name + "_2DAni_";
             aAnamation.Reset();
         }
         else
         {
-            Debug.Log("No Car 2D Atlas = " + SpAni2dData.Name);
+            Debug.Log("No Car 2D Atlas = " + aSpAni2dData.Name);
             aSprite.enabled = false;
             aAnamation.enabled = false;
         }
 
-        if (SpAni2dData.Name == "SpeedUp2D")
+        if (aSpAni2dData.Name == "SpeedUp2D")
         {
             gameObject.SetLocalPostion(new Vector3(2, -20, -5));
         }
-        else if (SpAni2dData.Name == "Star2D")
+        else if (aSpAni2dData.Name == "Star2D")
         {
             gameObject.SetLocalPostion(new Vector3(0, 12.5f, -5));
         }

@@ -23,14 +23,14 @@ public class MailData
 	public string mSendTime = null;
 	public int mValue = 0;
 
-	public MailData( string iMailID, eMailType iType, string iUID, string iSender, string iSendTime, bool b, byte iResult, int iValue )
+	public MailData( string iMailID, eMailType iType, string iUID, string iSender, string iSendTime, bool iNew, byte iResult, int iValue )
 	{
 		mMailID = iMailID;
 		mType = iType;
 		mUID = iUID;
 		mSender = iSender;
 		mSendTime = iSendTime;
-		bNew = b;
+		bNew = iNew;
 		mGameResult = iResult;
 		mValue = iValue;
 	}	

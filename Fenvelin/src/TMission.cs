@@ -98,9 +98,9 @@ public class MMainMission : MonoBehaviour {
         // Slot 0 gets the highest chapter. With 3 chapters, slots 0, 1, 2 become Mission2,
         // Mission1, Mission0.
         int lIndex = mDragItemList.Count - 1;
-        int nTemp = 0;
+        int tSlotIndex = 0;
         while (lIndex >= 0) {
-            GameObject tObj = mDragItemList[nTemp].gameObject;
+            GameObject tObj = mDragItemList[tSlotIndex].gameObject;
             tObj.transform.localPosition = new Vector3(tObj.transform.localPosition.x, tObj.transform.localPosition.y, 0.0f);
             tObj.name = "Mission" + lIndex.ToString();
 
@@ -137,7 +137,7 @@ public class MMainMission : MonoBehaviour {
             tObj.GetChildGameObject("TitleIcon").SetActive(false);
 
             lIndex--;
-            nTemp++;
+            tSlotIndex++;
         }
 
         CheckIsDrag();

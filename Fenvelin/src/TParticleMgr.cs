@@ -22,8 +22,8 @@ public class TParticleMgr
         
         Self = new TParticleMgr();
 
-        GameObject many = new GameObject("ParticleMgr");
-        Self.mParticle = many.AddComponent<MParticle>();
+        GameObject aObj = new GameObject("ParticleMgr");
+        Self.mParticle = aObj.AddComponent<MParticle>();
         Self.mParticle.Init();
         
     }

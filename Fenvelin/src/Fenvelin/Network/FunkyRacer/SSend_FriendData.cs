@@ -38,7 +38,7 @@ namespace Fenvelin.Network.FunkyRacer
 						
 						// String 2 must be numeric or Convert.ToInt64 throws. It is read as a
 						// Windows file time and shown in local time.
-						long iLastLoginDateTime = Convert.ToInt64(GetString(2));
+						long iLastLoginFileTime = Convert.ToInt64(GetString(2));
 						// Byte 3 is the ask flag and byte 2 is the re-ask flag. Values other than
 						// 0 or 1 leave the old flag unchanged.
 						byte iIsAsk = GetByte(3);
@@ -53,16 +53,16 @@ namespace Fenvelin.Network.FunkyRacer
 						else if( iIsReAsk == 1 )
 							global::TPlayerData.Self.mFriendListData[i].bReAsk = true;
 						
-						DateTime iLastLoginDateTime2 = DateTime.FromFileTime(iLastLoginDateTime);
-						string iMin = iLastLoginDateTime2.Minute.ToString();
+						DateTime iLastLoginDateTime = DateTime.FromFileTime(iLastLoginFileTime);
+						string iMin = iLastLoginDateTime.Minute.ToString();
 						// Pads single-digit minutes, so 5 becomes "05". Hours and dates are not
 						// padded: for example 2/3 9:05.
-						if( iLastLoginDateTime2.Minute < 10 )
-							iMin = "0" + iLastLoginDateTime2.Minute;
+						if( iLastLoginDateTime.Minute < 10 )
+							iMin = "0" + iLastLoginDateTime.Minute;
 						
 						global::TPlayerData.Self.mFriendListData[i].mLoginTime = 
-							iLastLoginDateTime2.Year + "/" + iLastLoginDateTime2.Month + "/" + iLastLoginDateTime2.Day
-							+ " " + iLastLoginDateTime2.Hour + ":" + iMin;
+							iLastLoginDateTime.Year + "/" + iLastLoginDateTime.Month + "/" + iLastLoginDateTime.Day
+							+ " " + iLastLoginDateTime.Hour + ":" + iMin;
 
 						global::MGameSystem.Self.DownloadPic( global::TPlayerData.Self.mFriendListData[i] );
 						

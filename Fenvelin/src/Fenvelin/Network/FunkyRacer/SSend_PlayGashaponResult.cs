@@ -14,20 +14,20 @@ namespace Fenvelin.Network.FunkyRacer
 			{
 				// Every int in the reply is one gacha result.
 				int iIntCount = this.GetIntCount();
-				int[] array = new int[iIntCount];
+				int[] iItemAy = new int[iIntCount];
 				for (int i = 0; i < iIntCount; i++)
 				{
-					array[i] = this.GetInt(i);
+					iItemAy[i] = this.GetInt(i);
 				}
 				// Several results use display mode 1 and a single result uses mode 2; an empty
 				// reply shows nothing.
 				if (iIntCount > 1)
 				{
-					TGashapon.Self.ShowOutResult(array, 1);
+					TGashapon.Self.ShowOutResult(iItemAy, 1);
 				}
 				else if (iIntCount == 1)
 				{
-					TGashapon.Self.ShowOutResult(array, 2);
+					TGashapon.Self.ShowOutResult(iItemAy, 2);
 				}
 			}
 			TSDebug.info("[SSend_PlayGashaponResult] Finish");

@@ -9,12 +9,12 @@ namespace Fenvelin.Network.FunkyRacer
 		public override void run(TSClient session)
 		{
 			TSDebug.info("[SSend_ResignLoginResult] Run");
-			byte b = this.GetByte(0);
+			byte iDay = this.GetByte(0);
 			// Each target is checked separately, so the reply applies even when the daily screen
 			// is closed.
 			if (TPlayerData.Self != null)
 			{
-				TPlayerData.Self.DoResign(b);
+				TPlayerData.Self.DoResign(iDay);
 			}
 			if (TDaily.Self != null)
 			{

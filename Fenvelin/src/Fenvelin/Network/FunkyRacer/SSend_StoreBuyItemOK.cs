@@ -9,9 +9,9 @@ namespace Fenvelin.Network.FunkyRacer
 		public override void run(TSClient session)
 		{
 			TSDebug.info("[SSend_StoreBuyItemOK] Run");
-			byte b = this.GetByte(0);
+			byte iResult = this.GetByte(0);
 			// Zero means the purchase failed; the store UI is left unchanged.
-			if (b == 0)
+			if (iResult == 0)
 			{
 				TSDebug.info("[SSend_StoreBuyItemOK] Error");
 			}

@@ -9,9 +9,9 @@ namespace Fenvelin.Network.PortalServer
 		public override void run(TSClient session)
 		{
 			TSDebug.info("[SSend_DispatchServerResult] Run");
-			byte b = this.GetByte(0);
+			byte iResult = this.GetByte(0);
 			// Zero means the portal gave no server, and nothing is set up.
-			if (b == 0)
+			if (iResult == 0)
 			{
 				TSDebug.info("!!Get PortalServer Data ERROR!!!");
 			}
@@ -23,10 +23,10 @@ namespace Fenvelin.Network.PortalServer
 				serverConfig.CORENAME = this.GetString(1);
 				serverConfig.IP = this.GetString(2);
 				serverConfig.PORT = this.GetInt(0);
-				string text = this.GetString(3);
-				TSDebug.info("Bundle URL = " + text);
+				string iBundleURL = this.GetString(3);
+				TSDebug.info("Bundle URL = " + iBundleURL);
 				// The bundle URL is set before the game server is started from this config.
-				TGameSetting.Self.SetBundleURL(text);
+				TGameSetting.Self.SetBundleURL(iBundleURL);
 				TClientSendCommand.Self.InitGameServer(serverConfig);
 			}
 		}
