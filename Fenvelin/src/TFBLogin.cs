@@ -186,18 +186,8 @@ public class TFBLogin
         if (error != null)
         {
             Debug.LogError(error);
-            if (mLoginType.Equals("auth"))
-            {
-                MGameSystem.Self.StartCoroutine(MGameSystem.Self.TitleToLogin());
-            }
-            else if (mLoginType.Equals("link"))
-            {
-                MGameSystem.Self.bLinkFail = true;
-            }
-            else
-            {
-                MGameSystem.Self.bLoginFail = true;
-            }
+            // A failed user info request ends the login the same way as a failed login.
+            FBLoginFail(null);
         }
         else
         {
