@@ -51,8 +51,8 @@ public class CarData
   
 
     /// <summary>
-    /// Body and Ground both read BodyGroundID here, while SetItemIDByType writes Body to
-    /// BodyStickerID; any other type returns 0.
+    /// Body reads BodyStickerID and Ground reads BodyGroundID, as SetItemIDByType writes them;
+    /// any other type returns 0.
     /// </summary>
     public int GetItemIDByType(eAvatarType iType)
     {
@@ -60,7 +60,7 @@ public class CarData
 
         if( iType == eAvatarType.Body)
         {
-            aItemID = BodyGroundID;
+            aItemID = BodyStickerID;
         }
         else if (iType == eAvatarType.BodyGround)
         {

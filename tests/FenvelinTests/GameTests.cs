@@ -50,6 +50,15 @@ public class GameTests
 	}
 
 	[Fact]
+	public void CarBodySlotReadsBackTheStoredSticker()
+	{
+		CarData car = new CarData(1, 10, 0, 0, 0, 0, 0, 0);
+		car.SetItemIDByType(eAvatarType.Body, 20);
+		Assert.Equal(20, car.GetItemIDByType(eAvatarType.Body));
+		Assert.Equal(10, car.GetItemIDByType(eAvatarType.BodyGround));
+	}
+
+	[Fact]
 	public void AccountFileSavedLoadedAndAbsent()
 	{
 		IEnumerator init = TPlayerData.Init();
