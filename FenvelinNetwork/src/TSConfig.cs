@@ -288,9 +288,9 @@ namespace Fenvelin.Network
                 case "DEBUG":
                     return Assembly.Load("TunnelServerDLL");
                 case "RELEASE":
-                    return Assembly.Load("");
+                    return Assembly.Load("TunnelServerDLL");
                 case "RUNGLOBAL":
-                    return Assembly.Load("");
+                    return Assembly.Load("TunnelServerDLL");
                 default:
                     throw (new Exception("not find Assembly!"));
             }

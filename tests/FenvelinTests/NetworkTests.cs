@@ -154,6 +154,23 @@ public class NetworkTests
 	}
 
 	[Fact]
+	public void ReleaseRunTypesLoadTheServerAssembly()
+	{
+		string runType = TSConfig.RUNTYPE;
+		ResolveEventHandler resolve = (sender, args) => args.Name == "TunnelServerDLL" ? typeof(NetworkTests).Assembly : null;
+		AppDomain.CurrentDomain.AssemblyResolve += resolve;
+		try {
+			TSConfig.RUNTYPE = "RELEASE";
+			Assert.Same(typeof(NetworkTests).Assembly, TSConfig.GetAssembly());
+			TSConfig.RUNTYPE = "RUNGLOBAL";
+			Assert.Same(typeof(NetworkTests).Assembly, TSConfig.GetAssembly());
+		} finally {
+			AppDomain.CurrentDomain.AssemblyResolve -= resolve;
+			TSConfig.RUNTYPE = runType;
+		}
+	}
+
+	[Fact]
 	public void DebugLevelsFilterInfo()
 	{
 		int level = TSConfig.DEBUGLEVEL;
