@@ -3,8 +3,9 @@
 /// is what matters.
 /// </summary>
 
-// Challenge result of a Flag mail (MailData.mGameResult). Win is the field's default.
-public enum eWinOrLose { Win = 0, Lose };
+// Challenge result of a Flag mail (MailData.mGameResult): Win and Lose when the player challenged,
+// ChallengedWin and ChallengedLose when someone challenged the player. Win is the field's default.
+public enum eWinOrLose { Win = 0, Lose, ChallengedWin, ChallengedLose };
 
 // MissionData.SceneType. Scene art sets are numbered from 1 (MMapManage falls back to set 1).
 public enum eMapScene { Forest = 1, Snow, Sand };

@@ -412,13 +412,13 @@ public class MMail : MonoBehaviour
 				tString = string.Format( TLanguageMgr.GetString( eStrEnum.Mail_You_Challenge_Someone_Lose ), tData.Name );;
 				TSuggestionWindow.Self.mUI.OpenWindows( eWindowType.Message, eSuggestionFunction.MailNo, eSuggestionFunction.MailChallenge, tString );
 			}
-			else if( tData.Result == (byte)eMailType.Gift_ReCall )
+			else if( tData.Result == (byte)eWinOrLose.ChallengedWin )
 			{
 				Debug.Log("SomeOne CHALLENGE, You Win");
 				tString = string.Format( TLanguageMgr.GetString( eStrEnum.Mail_Someone_Challenge_You_Win ), tData.Name ); 
 				TSuggestionWindow.Self.mUI.OpenWindows( eWindowType.Message, eSuggestionFunction.MailDone, tString );
 			}
-			else if( tData.Result == (byte)eMailType.Gift_Item )
+			else if( tData.Result == (byte)eWinOrLose.ChallengedLose )
 			{
 				Debug.Log("SomeOne CHALLENGE, You Lose");
 				tString = string.Format( TLanguageMgr.GetString( eStrEnum.Mail_Someone_Challenge_You_Lose ), tData.Name );
